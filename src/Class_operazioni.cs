@@ -1,16 +1,12 @@
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Preferences;
 using Android.Runtime;
 using Android.Support.V7.App;
-using Android.Util;
 using Android.Views;
-using Android.Views.InputMethods;
 using Android.Widget;
 using casa_sistemi_free.componenti;
 using casa_sistemi_free.sistemi;
@@ -992,7 +988,9 @@ namespace casa_sistemi_free
         public static int[] lista_anni = new int[] { anno_odierno, anno_odierno - 1, anno_odierno - 2, anno_odierno - 3 };
         public static readonly string link_download = "https://play.google.com/store/apps/details?id=casa_sistemi_free.casa_sistemi_free";
         public static bool aggiorna_versione = false;
-        public static readonly string link_estrazione = "https://lotto-service.example/supersistemi/api/estrazione";
-        public static readonly string link_archivio = "https://lotto-service.example/supersistemi/api/archivio";
+        // Base of the draw server, from SERVER_ESTRAZIONI when set (the environment file on a phone).
+        static readonly string server_estrazioni = System.Environment.GetEnvironmentVariable("SERVER_ESTRAZIONI") ?? "https://lotto-service.example";
+        public static readonly string link_estrazione = server_estrazioni + "/supersistemi/api/estrazione";
+        public static readonly string link_archivio = server_estrazioni + "/supersistemi/api/archivio";
     }
 }

@@ -89,12 +89,11 @@ namespace casa_sistemi_free
                                 vincita3 += 4;
                                 vincita4 += 1;
                                 break;
-                            // Five matches count as 6 pairs, 4 triples, 2 quaterne and 1 cinquina,
-                            // as set here.
+                            // Five matches give 10 pairs, 10 triples, 5 quaterne and 1 cinquina.
                             case 5:
-                                vincita2 += 6;
-                                vincita3 += 4;
-                                vincita4 += 2;
+                                vincita2 += 10;
+                                vincita3 += 10;
+                                vincita4 += 5;
                                 vincita5 += 1;
                                 break;
                         }
@@ -176,9 +175,9 @@ namespace casa_sistemi_free
                                 vincita4 += 1;
                                 break;
                             case 5:
-                                vincita2 += 6;
-                                vincita3 += 4;
-                                vincita4 += 2;
+                                vincita2 += 10;
+                                vincita3 += 10;
+                                vincita4 += 5;
                                 vincita5 += 1;
                                 break;
                         }
@@ -254,9 +253,9 @@ namespace casa_sistemi_free
                               vincita4 += 1;
                             break;
                         case 5:
-                            vincita2 += 6;
-                            vincita3 += 4;
-                            vincita4 += 2;
+                            vincita2 += 10;
+                            vincita3 += 10;
+                            vincita4 += 5;
                             vincita5 += 1;
                             break;
                     }
@@ -337,9 +336,9 @@ namespace casa_sistemi_free
                         vincita4 += 1;
                         break;
                     case 5:
-                        vincita2 += 6;
-                        vincita3 += 4;
-                        vincita4 += 2;
+                        vincita2 += 10;
+                        vincita3 += 10;
+                        vincita4 += 5;
                         vincita5 += 1;
                         break;
                 }
@@ -415,9 +414,9 @@ namespace casa_sistemi_free
                         vincita4 += 1;
                         break;
                     case 5:
-                        vincita2 += 6;
-                        vincita3 += 4;
-                        vincita4 += 2;
+                        vincita2 += 10;
+                        vincita3 += 10;
+                        vincita4 += 5;
                         vincita5 += 1;
                         break;
                 }
@@ -490,9 +489,9 @@ namespace casa_sistemi_free
                         vincita4 += 1;
                         break;
                     case 5:
-                        vincita2 += 6;
-                        vincita3 += 4;
-                        vincita4 += 2;
+                        vincita2 += 10;
+                        vincita3 += 10;
+                        vincita4 += 5;
                         vincita5 += 1;
                         break;
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.Content.PM;
-using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using Android.Support.Design.Widget;

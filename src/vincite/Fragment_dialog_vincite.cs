@@ -18,8 +18,8 @@ namespace casa_sistemi_free.vincite
         }
 
         /// <summary>
-        /// Static, so it must be set before the dialog is shown. Only sistemi computes results; any
-        /// other value leaves every total at zero.
+        /// Static, so it must be set before the dialog is shown. sistemi scores the global system's
+        /// combinations, schedina the global ticket's numbers.
         /// </summary>
         public static tipo Tipo;
 
@@ -58,6 +58,10 @@ namespace casa_sistemi_free.vincite
             {
                 // Scores the combinations currently held in the global system.
                 vincita = cc.controlla_vincita(MainActivity.SISTEMA_GLOBALE.lista_combinazioni);
+            }
+            else if (Tipo == tipo.schedina)
+            {
+                vincita = cc.controlla_vincita_schedina(MainActivity.SCHEDINA_GLOBALE.numeri);
             }
 
 
