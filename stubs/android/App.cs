@@ -67,7 +67,7 @@ namespace Android.Content.PM
 {
     public enum Permission { Denied = -1, Granted = 0 }
 
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+    public enum ScreenOrientation { Portrait = 1 }
 
     [Flags]
     public enum ConfigChanges { KeyboardHidden = 32, Orientation = 128, ScreenSize = 1024 }
@@ -123,15 +123,13 @@ namespace Android.Content
         internal Intent Target { get; private set; }
         public string Action { get; }
         public Android.Net.Uri Data { get; }
-        public ActivityFlags Flags { get; private set; }
-        public string Type { get; private set; }
 
         public Intent(Context packageContext, Type type) { Component = type; }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
 
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent SetType(string type) { Type = type; return this; }
+        public Intent SetFlags(ActivityFlags flags) => this;
+        public Intent SetType(string type) => this;
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public string GetStringExtra(string name) => extras.TryGetValue(name, out string v) ? v : null;
 
@@ -142,11 +140,7 @@ namespace Android.Content
         }
     }
 
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) { Which = which; }
-        public int Which { get; }
-    }
+    public class DialogClickEventArgs : EventArgs { }
 }
 
 namespace Android.App
@@ -236,7 +230,7 @@ namespace Android.App
         {
             if (!Buttons.TryGetValue(which, out var button)) return false;
             Dismiss();
-            button.handler?.Invoke(this, new DialogClickEventArgs(which == "ok" ? -1 : which == "cancel" ? -2 : -3));
+            button.handler?.Invoke(this, new DialogClickEventArgs());
             return true;
         }
 
@@ -250,7 +244,6 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.Buttons["cancel"] = (text, handler); return this; }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.Buttons["neutral"] = (text, handler); return this; }
             public AlertDialog Create() => dialog;
-            public AlertDialog Show() { dialog.Show(); return dialog; }
         }
     }
 
@@ -294,7 +287,6 @@ namespace Android.App
             });
         }
 
-        public void Dismiss() => Host.Invoke(() => Host.Dialogs.Remove(this));
     }
 
     public class FragmentManager

@@ -65,14 +65,14 @@ namespace Android.Runtime
             Post(() => Launch(new Intent(App, launcher)));
         }
 
-        /// <summary>Ends the UI thread and forgets the screen, as when the app's process is killed.</summary>
+        /// <summary>Ends the UI thread and forgets the screen and the permissions, as when the app is reinstalled.</summary>
         internal static void Stop()
         {
             if (queue == null) return;
             queue.CompleteAdding();
             ui.Join(5000);
             queue = null;
-            Stack.Clear(); Dialogs.Clear(); Snackbar = null; PermissionRequest = null; Crashes.Clear();
+            Stack.Clear(); Dialogs.Clear(); Snackbar = null; PermissionRequest = null; Crashes.Clear(); Granted.Clear();
             pending = 0;
         }
 

@@ -128,7 +128,6 @@ namespace Android.Support.V7.Widget
 
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
         public const int Vertical = 1;
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { }
     }
@@ -145,7 +144,7 @@ namespace Android.Support.V7.Widget
             Children.Clear();
             for (int i = 0; i < adapter.ItemCount; i++)
             {
-                ViewHolder holder = adapter.OnCreateViewHolder(this, adapter.GetItemViewType(i));
+                ViewHolder holder = adapter.OnCreateViewHolder(this, 0);
                 adapter.OnBindViewHolder(holder, i);
                 AddView(holder.ItemView);
             }
@@ -154,7 +153,6 @@ namespace Android.Support.V7.Widget
         public abstract class Adapter
         {
             public abstract int ItemCount { get; }
-            public virtual int GetItemViewType(int position) => 0;
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
         }
@@ -184,12 +182,11 @@ namespace Android.Support.Design.Widget
         internal readonly List<MenuItem> Items = new List<MenuItem>();
         public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 
-        internal void Select(MenuItem item) => NavigationItemSelected?.Invoke(this, new NavigationItemSelectedEventArgs(true, item));
+        internal void Select(MenuItem item) => NavigationItemSelected?.Invoke(this, new NavigationItemSelectedEventArgs(item));
 
         public class NavigationItemSelectedEventArgs : EventArgs
         {
-            public NavigationItemSelectedEventArgs(bool handled, IMenuItem menuItem) { Handled = handled; MenuItem = menuItem; }
-            public bool Handled { get; set; }
+            public NavigationItemSelectedEventArgs(IMenuItem menuItem) { MenuItem = menuItem; }
             public IMenuItem MenuItem { get; }
         }
     }

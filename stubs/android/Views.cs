@@ -35,8 +35,7 @@ namespace Android.Graphics.Drawables
 
     public class ColorDrawable : Drawable
     {
-        public ColorDrawable(Color color) { Color = color; }
-        public Color Color { get; }
+        public ColorDrawable(Color color) { }
     }
 }
 
@@ -55,7 +54,7 @@ namespace Android.Views
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 
     [Flags]
-    public enum GravityFlags { Left = 3, Right = 5 }
+    public enum GravityFlags { Left = 3 }
 
     public enum WindowFeatures { NoTitle = 1 }
 
@@ -92,8 +91,6 @@ namespace Android.Views
         readonly Context context;
         LayoutInflater(Context context) { this.context = context; }
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
-
-        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
@@ -146,8 +143,6 @@ namespace Android.Views
             child.Parent = this;
             Children.Add(child);
         }
-
-        public void RemoveAllViews() => Children.Clear();
 
         internal override View Find(int id)
         {
@@ -221,23 +216,21 @@ namespace Android.Widget
         public int Progress
         {
             get => progress;
-            set => SetProgress(value, false);
+            set => SetProgress(value);
         }
 
-        internal void SetProgress(int value, bool fromUser)
+        internal void SetProgress(int value)
         {
             value = Math.Max(0, Math.Min(Max, value));
             if (value == progress) return;
             progress = value;
-            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, fromUser));
+            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(value));
         }
 
         public class ProgressChangedEventArgs : EventArgs
         {
-            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser) { SeekBar = seekBar; Progress = progress; FromUser = fromUser; }
-            public SeekBar SeekBar { get; }
+            public ProgressChangedEventArgs(int progress) { Progress = progress; }
             public int Progress { get; }
-            public bool FromUser { get; }
         }
     }
 
@@ -290,20 +283,14 @@ namespace Android.Widget
 
         public class ItemSelectedEventArgs : EventArgs
         {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-            public AdapterView Parent { get; }
-            public View View { get; }
+            public ItemSelectedEventArgs(int position) { Position = position; }
             public int Position { get; }
-            public long Id { get; }
         }
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-            public AdapterView Parent { get; }
-            public View View { get; }
+            public ItemClickEventArgs(int position) { Position = position; }
             public int Position { get; }
-            public long Id { get; }
         }
     }
 
@@ -312,7 +299,7 @@ namespace Android.Widget
         ISpinnerAdapter adapter;
         public Spinner(Context context) : base(context) { }
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-        public int SelectedItemPosition { get; private set; } = -1;
+        internal int SelectedItemPosition = -1;
 
         /// <summary>As after layout on Android, the first row is reported selected once the current UI work is done.</summary>
         public ISpinnerAdapter Adapter
@@ -327,13 +314,11 @@ namespace Android.Widget
             }
         }
 
-        public void SetSelection(int position) => Select(position);
-
         internal void Select(int position)
         {
             if (adapter == null || position < 0 || position >= adapter.Count || position == SelectedItemPosition) return;
             SelectedItemPosition = position;
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, Children[position], position, adapter.GetItemId(position)));
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
         }
     }
 
@@ -357,6 +342,6 @@ namespace Android.Widget
 
         void Refresh() => Fill(adapter);
 
-        internal void Click(int position) => ItemClick?.Invoke(this, new ItemClickEventArgs(this, Children[position], position, adapter.GetItemId(position)));
+        internal void ClickRow(int position) => ItemClick?.Invoke(this, new ItemClickEventArgs(position));
     }
 }

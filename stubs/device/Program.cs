@@ -92,14 +92,14 @@ namespace device
                         View v = Find(Arg(w, 1), 0);
                         int row = Number(w, 2, 0);
                         if (v is Spinner s && row < s.Adapter?.Count) s.Select(row);
-                        else if (v is ListView l && row < l.Adapter?.Count) l.Click(row);
+                        else if (v is ListView l && row < l.Adapter?.Count) l.ClickRow(row);
                         else return "no list " + w[1] + " with row " + row;
                         return null;
                     }
                 case "seek":
                     {
                         if (Find(Arg(w, 1), 0) is not SeekBar s) return "no seek bar " + w[1];
-                        s.SetProgress(Number(w, 2, 0), true);
+                        s.SetProgress(Number(w, 2, 0));
                         return null;
                     }
                 case "tab":
