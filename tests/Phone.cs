@@ -35,6 +35,10 @@ namespace tests
             server = DrawServer.Start(ServerFolder, Port);
         }
 
+        /// <summary>Sets the phone up when the test assembly loads, before any test touches the app's statics.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void SetUp() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Phone).TypeHandle);
+
         static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
