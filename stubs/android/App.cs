@@ -159,7 +159,6 @@ namespace Android.App
     public class Activity : Context
     {
         ViewGroup content;
-        public Intent Intent { get; set; }
         public bool IsFinishing { get; private set; }
         public FragmentManager FragmentManager { get; }
 

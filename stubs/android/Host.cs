@@ -150,7 +150,6 @@ namespace Android.Runtime
                 return;
             }
             var act = (Activity)Activator.CreateInstance(intent.Component);
-            act.Intent = intent;
             Activity prev = Top;
             Stack.Add(act);
             prev?.CallPause();

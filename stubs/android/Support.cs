@@ -16,7 +16,6 @@ namespace Android.Support.V4.App
     {
         public Activity Activity { get; internal set; }
         public Context Context => Activity;
-        public Android.Views.View View { get; internal set; }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnResume() { }
@@ -52,8 +51,7 @@ namespace Android.Support.V4.App
                         Fragment f = adapter.GetItem(i);
                         f.Activity = this;
                         f.OnCreate(null);
-                        f.View = f.OnCreateView(LayoutInflater.From(this), pager, null) ?? new ViewGroup(this);
-                        pager.AddView(f.View);
+                        pager.AddView(f.OnCreateView(LayoutInflater.From(this), pager, null) ?? new ViewGroup(this));
                     }
         }
 
