@@ -177,14 +177,6 @@ namespace casa_sistemi_free
         /// </returns>
         public int salva_sistema(string percorso, ref sistema sit)
         {
-            //controlla esiste file se esiste cancellalo
-            if (System.IO.File.Exists(percorso))
-            {
-                System.IO.File.Delete(percorso);
-            }
-            //crea nuovo file
-            System.IO.File.Create(percorso).Dispose();
-            
             #region errori uscita
             if (sit.lista_combinazioni == null)
             {
@@ -201,6 +193,13 @@ namespace casa_sistemi_free
             #endregion
             try
             {
+                //controlla esiste file se esiste cancellalo
+                if (System.IO.File.Exists(percorso))
+                {
+                    System.IO.File.Delete(percorso);
+                }
+                //crea nuovo file
+                System.IO.File.Create(percorso).Dispose();
                 //costruisci la stringa sistema
                 string sistema = "";
                 //ID app+versione+id sistema+id numeri selezionati+le combinazioni divise da ; i numeri divisi da virgole
@@ -455,49 +454,42 @@ namespace casa_sistemi_free
                             break;
                         case Class_operazioni.enum_sistemi.sistema12:
                             actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            // SetFlags replaces the flags rather than adding to them, so only
-                            // NewTask stays on the intent.
-                            actss.SetFlags(ActivityFlags.ClearTop);
-                            actss.SetFlags(ActivityFlags.NewTask);
-                            // StartActivity and Finish are called from the worker thread, and on
-                            // these paths the progress dialog is never hidden here.
+                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                            // StartActivity and Finish are called from the worker thread; the
+                            // progress dialog is dismissed after the switch.
                             act.StartActivity(actss);
                             act.Finish();
-                            return;
+                            break;
                         case Class_operazioni.enum_sistemi.sistema16:
                             actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop);
-                            actss.SetFlags(ActivityFlags.NewTask);
+                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
                             act.StartActivity(actss);
                             act.Finish();
-                            return;
+                            break;
                         case Class_operazioni.enum_sistemi.sistema18:
                             actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop);
-                            actss.SetFlags(ActivityFlags.NewTask);
+                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
                             act.StartActivity(actss);
                             act.Finish();
-                            return;
+                            break;
                         case Class_operazioni.enum_sistemi.sistema24:
                             actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop);
-                            actss.SetFlags(ActivityFlags.NewTask);
+                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
                             act.StartActivity(actss);
                             act.Finish();
-                            return;
+                            break;
                         case Class_operazioni.enum_sistemi.sistema28:
                             actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop);
-                            actss.SetFlags(ActivityFlags.NewTask);
+                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
                             act.StartActivity(actss);
                             act.Finish();
-                            return;
+                            break;
                     }
                 }
 
                 act.RunOnUiThread(() =>
                 {
-                    progressDialog.Hide();
+                    progressDialog.Dismiss();
                 });
             })).Start();
             #endregion
@@ -580,13 +572,6 @@ namespace casa_sistemi_free
         /// </returns>
         public int salva_schedina(string percorso, stru_schedina sche)
         {
-            //controlla esiste file se esiste cancellalo
-            if (System.IO.File.Exists(percorso))
-            {
-                System.IO.File.Delete(percorso);
-            }
-            //crea nuovo file
-            System.IO.File.Create(percorso).Dispose();
             #region  errori
 
             if (sche.numeri == null)
@@ -596,6 +581,13 @@ namespace casa_sistemi_free
             #endregion
             try
             {
+                //controlla esiste file se esiste cancellalo
+                if (System.IO.File.Exists(percorso))
+                {
+                    System.IO.File.Delete(percorso);
+                }
+                //crea nuovo file
+                System.IO.File.Create(percorso).Dispose();
                 //costruisci la stringa sistema
                 string schedina = "";
                 //ID app+versione+numeri selezionati divisi da ;
@@ -760,7 +752,12 @@ namespace casa_sistemi_free
         public void carica_e_apri_schedine(Activity act, string percorso)
         {
             //carica
-            carica_schedina(percorso, ref MainActivity.SCHEDINA_GLOBALE);
+            int err = carica_schedina(percorso, ref MainActivity.SCHEDINA_GLOBALE);
+            if (err != 0)
+            {
+                ritorna_errore_testo_carica(err, act);
+                return;
+            }
             //file e variabili caricate 
             Intent nuova = new Intent(act, typeof(schedina.Activity_schedina));
             nuova.SetFlags(ActivityFlags.ReorderToFront);

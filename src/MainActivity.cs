@@ -251,6 +251,7 @@ namespace casa_sistemi_free
             if (b == false)
             {
                 testo_caricamento.Text = "Archivio non aggiornato riavvia l' app";
+                return;
             }
 
             //aggiorna archivio anni precedenti
@@ -579,38 +580,45 @@ namespace casa_sistemi_free
          
 
             //divide valori estrazione
+            // A reply with fewer fields than a full draw fails the update, as no reply does.
+            try
+            {
+                string[] sep = valori.Split(';');
 
-            string[] sep = valori.Split(';');
-
-            VALORI_SERVER.data = sep[0];
-
-
-            string[] numeri = sep[1].Split(',');
-
-            VALORI_SERVER.num1 = numeri[0];
-            VALORI_SERVER.num2 = numeri[1];
-            VALORI_SERVER.num3 = numeri[2];
-            VALORI_SERVER.num4 = numeri[3];
-            VALORI_SERVER.num5 = numeri[4];
+                VALORI_SERVER.data = sep[0];
 
 
-            // Fields 2 to 5 each pair two values split on '|', one per prize category from two up
-            // to five.
-            numeri = sep[2].Split('|');
-            VALORI_SERVER.vin2 = numeri[0];
-            VALORI_SERVER.val2 = numeri[1];
+                string[] numeri = sep[1].Split(',');
 
-            numeri = sep[3].Split('|');
-            VALORI_SERVER.vin3 = numeri[0];
-            VALORI_SERVER.val3 = numeri[1];
+                VALORI_SERVER.num1 = numeri[0];
+                VALORI_SERVER.num2 = numeri[1];
+                VALORI_SERVER.num3 = numeri[2];
+                VALORI_SERVER.num4 = numeri[3];
+                VALORI_SERVER.num5 = numeri[4];
 
-            numeri = sep[4].Split('|');
-            VALORI_SERVER.vin4 = numeri[0];
-            VALORI_SERVER.val4 = numeri[1];
 
-            numeri = sep[5].Split('|');
-            VALORI_SERVER.vin5 = numeri[0];
-            VALORI_SERVER.val5 = numeri[1];
+                // Fields 2 to 5 each pair two values split on '|', one per prize category from two up
+                // to five.
+                numeri = sep[2].Split('|');
+                VALORI_SERVER.vin2 = numeri[0];
+                VALORI_SERVER.val2 = numeri[1];
+
+                numeri = sep[3].Split('|');
+                VALORI_SERVER.vin3 = numeri[0];
+                VALORI_SERVER.val3 = numeri[1];
+
+                numeri = sep[4].Split('|');
+                VALORI_SERVER.vin4 = numeri[0];
+                VALORI_SERVER.val4 = numeri[1];
+
+                numeri = sep[5].Split('|');
+                VALORI_SERVER.vin5 = numeri[0];
+                VALORI_SERVER.val5 = numeri[1];
+            }
+            catch (System.IndexOutOfRangeException)
+            {
+                return false;
+            }
 
             // The offline copy is written only after a full parse, so it always holds a complete
             // draw. Its result is ignored, and a failed save does not fail the update.
@@ -627,9 +635,9 @@ namespace casa_sistemi_free
         {
             try
             {
-                HttpClient proxy = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
+                using HttpClient proxy = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
 
-                HttpResponseMessage response = await proxy.GetAsync(Class_settaggi.link_estrazione + "/" + tipo);
+                using HttpResponseMessage response = await proxy.GetAsync(Class_settaggi.link_estrazione + "/" + tipo);
 
                 response.EnsureSuccessStatusCode();
 
@@ -657,9 +665,9 @@ namespace casa_sistemi_free
         {
             try
             {
-                HttpClient proxy = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
+                using HttpClient proxy = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
 
-                HttpResponseMessage response = await proxy.GetAsync(Class_settaggi.link_archivio + "/"+tipo+"/"+anno);
+                using HttpResponseMessage response = await proxy.GetAsync(Class_settaggi.link_archivio + "/"+tipo+"/"+anno);
 
                 response.EnsureSuccessStatusCode();
 

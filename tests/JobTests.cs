@@ -102,7 +102,25 @@ namespace tests
         }
 
         [Fact]
-        public void J2_OfflineStartUsesTheSavedDraw()
+        public void J1_StorageWithNoRoomForTheFoldersStopsWithItsMessage()
+        {
+            Phone.Clean();
+            File.WriteAllText(Phone.Storage, "");   // a file where the storage folder should be
+            try
+            {
+                using var d = Restart();
+                string screen = d.Screen();
+                Assert.StartsWith("== MainActivity", screen);
+                Assert.Contains(View("testo_caricamento", "Archivio non aggiornato riavvia l' app"), screen);
+                NoCrash(d);
+            }
+            finally { File.Delete(Phone.Storage); }
+        }
+
+        [Theory]
+        [InlineData(false)]   // server unreachable
+        [InlineData(true)]    // server sends a draw with fewer fields
+        public void J2_OfflineStartUsesTheSavedDraw(bool shortDraw)
         {
             Phone.Clean();
             // The copy an earlier run saved: another draw than the server's.
@@ -113,7 +131,8 @@ namespace tests
             };
             Directory.CreateDirectory(Path.GetDirectoryName(Phone.Offline));
             using (var f = File.Create(Phone.Offline)) new XmlSerializer(saved.GetType()).Serialize(f, saved);
-            Phone.StopServer();
+            if (shortDraw) File.AppendAllText(Path.Combine(Phone.ServerFolder, "2021.txt"), "@" + Date + ";3,9,17");
+            else Phone.StopServer();
             try
             {
                 using var d = Restart();
@@ -124,7 +143,7 @@ namespace tests
                 Assert.Contains(View("vincite_5", "5 Punti: vincitori: 13 vinti: 9000,00 Euro"), screen);
                 NoCrash(d);
             }
-            finally { Phone.StartServer(); }
+            finally { if (!shortDraw) Phone.StartServer(); }
         }
 
         [Fact]
@@ -173,6 +192,11 @@ namespace tests
             using var d = Phone.Open();
             d.Run("tap imageButton1");
             Assert.Contains("[toast] Genera i numeri", d.Events);
+            // An ad that fails to load leaves the generator locked, and the next tap asks again.
+            Environment.SetEnvironmentVariable("AD_NO_FILL", "1");
+            try { Do(d, "tap button_genera", "ok"); }
+            finally { Environment.SetEnvironmentVariable("AD_NO_FILL", null); }
+            Assert.DoesNotContain(d.Events, e => e.StartsWith("[ad]"));
             string screen = d.Run("tap button_genera");
             Assert.Contains("== dialog \"\": Visualizzando un breve video sbloccherai questa opzione vuoi proseguire ?", screen);
             d.Run("ok");
@@ -251,7 +275,7 @@ namespace tests
         }
 
         [Fact]
-        public void J7_SystemIsSavedAndTestedOnTheArchiveByYearAndDay()
+        public void J7_SystemIsSavedAndTestedOnTheArchiveByYearMonthAndDay()
         {
             using var d = Phone.Open();
             File.WriteAllText(Path.Combine(Phone.Archive, "2018.txt"), Archive2018);
@@ -276,6 +300,10 @@ namespace tests
             Assert.Contains(View("d3", $"Tot.: 11 Vin.: {Euro(222)} Euro"), screen);
             Assert.Contains(View("d4", $"Tot.: 5 Vin.: {Euro(1500)} Euro"), screen);
             Assert.Contains(View("d5", $"Tot.: 1 Vin.: {Euro(200000)} Euro"), screen);
+            screen = Do(d, "tap radio_anno_me", "tap esegui_test");
+            Assert.Contains(View("d2", $"Tot.: 11 Vin.: {Euro(56)} Euro"), screen);
+            Assert.Contains(View("d3", $"Tot.: 10 Vin.: {Euro(200)} Euro"), screen);
+            Assert.Contains(View("d4", $"Tot.: 5 Vin.: {Euro(1500)} Euro"), screen);
             screen = Do(d, "tap radio_anno_me_gio", "item spin_giorno 1", "tap esegui_test");
             Assert.Contains("spin_giorno Spinner [12]", screen);
             Assert.Contains(View("d2", $"Tot.: 1 Vin.: {Euro(6)} Euro"), screen);
@@ -338,7 +366,7 @@ namespace tests
         }
 
         [Fact]
-        public void J10_TicketIsSavedAndTestedOnTheArchiveByMonth()
+        public void J10_TicketIsSavedAndTestedOnTheArchiveByMonthAndYear()
         {
             using var d = Phone.Open();
             File.WriteAllText(Path.Combine(Phone.Archive, "2018.txt"), Archive2018);
@@ -347,7 +375,10 @@ namespace tests
             Assert.Equal("[toast] La schedina deve contenere 5 numeri", d.Events.Last());
             Do(d, "tab 0", "tap textView5", "tab 1", "type edit_salva", "tap but_salva");
             Assert.Equal("[toast] Inserisci il nome della schedina", d.Events.Last());
-            string screen = Do(d, "type edit_salva mia", "tap but_salva");
+            string screen = Do(d, "type edit_salva 12/05", "tap but_salva");
+            Assert.Equal("[toast] Errore durante il salvataggio", d.Events.Last());
+            Assert.Contains("nome_salvataggio TextView\n", screen);
+            screen = Do(d, "type edit_salva mia", "tap but_salva");
             Assert.Equal("[toast] Salvataggio completato", d.Events.Last());
             Assert.Contains(View("nome_salvataggio", "mia"), screen);
             Assert.Equal("Casa Sistemi free@1@1;2;3;4;5", File.ReadAllText(Path.Combine(Phone.Tickets, "mia.sc")));
@@ -359,6 +390,10 @@ namespace tests
             Assert.Contains(View("d3", "Tot.: 10 Vin.: 200 Euro"), screen);
             Assert.Contains(View("d4", "Tot.: 5 Vin.: 1500 Euro"), screen);
             Assert.Contains(View("d5", "Tot.: 1 Vin.: 200000 Euro"), screen);
+            screen = Do(d, "tap rad_an", "tap esegui_test");
+            Assert.Contains(View("d2", "Tot.: 14 Vin.: 77 Euro"), screen);
+            Assert.Contains(View("d3", "Tot.: 11 Vin.: 222 Euro"), screen);
+            Assert.Contains(View("d4", "Tot.: 5 Vin.: 1500 Euro"), screen);
             NoCrash(d);
         }
 
@@ -402,6 +437,23 @@ namespace tests
             Assert.False(File.Exists(Path.Combine(Phone.Tickets, "vinta.sc")));
             Assert.Contains(View("textView_salvataggi_di", "1 di 1"), screen);
             Assert.DoesNotContain("\"vinta\"", screen);
+            NoCrash(d);
+        }
+
+        [Fact]
+        public void J11_ABrokenTicketFileIsListedBesideTheOthersAndRefusedOnOpening()
+        {
+            Phone.Clean();
+            Directory.CreateDirectory(Phone.Tickets);
+            File.WriteAllText(Path.Combine(Phone.Tickets, "rotta.sc"), "rotta");
+            File.WriteAllText(Path.Combine(Phone.Tickets, "vinta.sc"), "Casa Sistemi free@1@3;9;17;1;2");
+            using var d = Restart();
+            string screen = Do(d, "menu", "nav testa_scheda", "tab 2");
+            Assert.Contains("\"Hai Vinto\"", screen);
+            string n = Regex.Match(screen, "textView_nomefile(\\d+) TextView \"rotta\"").Groups[1].Value;
+            Assert.Contains(View("textView_vinc" + n, "Non hai Vinto"), screen);
+            d.Run("tap imageButton_avvia" + n);
+            Assert.Equal("[toast] Il file è danneggiato", d.Events.Last());
             NoCrash(d);
         }
     }

@@ -139,15 +139,14 @@ namespace tests
         }
 
         [Fact]
-        public void Save_refuses_a_system_with_no_combinations_list_leaving_an_empty_file()
+        public void Save_refuses_a_system_with_no_combinations_list_leaving_the_old_file()
         {
+            File.WriteAllText(path, "old content");
             var broken = new sistema { numeri = new string[] { }, tipo_sistema_testo = "Sistema 12 numeri" };
 
             Assert.Equal(1, op.salva_sistema(path, ref broken));
             Assert.False(broken.salva);
-            // The file is created before the checks, so it is there, empty, and loads as code 3.
-            var loaded = new sistema();
-            Assert.Equal(3, Load(ref loaded));
+            Assert.Equal("old content", File.ReadAllText(path));
         }
     }
 
@@ -227,11 +226,11 @@ namespace tests
         }
 
         [Fact]
-        public void Save_refuses_a_ticket_with_no_numbers_leaving_an_empty_file()
+        public void Save_refuses_a_ticket_with_no_numbers_leaving_the_old_file()
         {
+            File.WriteAllText(path, "old content");
             Assert.Equal(1, op.salva_schedina(path, new stru_schedina()));
-            var loaded = new stru_schedina();
-            Assert.Equal(3, Load(ref loaded));
+            Assert.Equal("old content", File.ReadAllText(path));
         }
     }
 

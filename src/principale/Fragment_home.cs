@@ -49,8 +49,8 @@ namespace casa_sistemi_free.principale
         readonly Random random = new Random();
         readonly object syncLock = new object();
         /// <summary>
-        /// Set when the user accepts the video and cleared when it closes, so further taps on the
-        /// button do nothing while an ad is pending.
+        /// Set when the user accepts the video and cleared when it closes or fails to load, so
+        /// further taps on the button do nothing while an ad is pending.
         /// </summary>
         bool video_attivo;
         /// <summary>
@@ -58,6 +58,9 @@ namespace casa_sistemi_free.principale
         /// another thread; it lets only one run animate at a time.
         /// </summary>
         volatile bool gen_attivo;
+        public Fragment_home()
+        {
+        }
         public Fragment_home(Activity act)
         {
             attivita = act;
@@ -65,6 +68,11 @@ namespace casa_sistemi_free.principale
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            // Recreated by the system with no arguments, the fragment takes its activity here.
+            if (attivita == null)
+            {
+                attivita = Activity;
+            }
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -236,7 +244,16 @@ namespace casa_sistemi_free.principale
                         {
                             FinalAd.Show();
                         }
+                        else
+                        {
+                            video_attivo = false;
+                        }
 
+                    };
+                    // An ad that fails to load never closes, so the next tap may ask again.
+                    adlis.AdFailedToLoad += () =>
+                    {
+                        video_attivo = false;
                     };
                     FinalAd.AdListener = adlis;
 
@@ -290,10 +307,12 @@ namespace casa_sistemi_free.principale
         /// </summary>
         void progesso_generatore()
         {
-			if (gen_attivo == true) {
-				return;
+			lock (syncLock) {
+				if (gen_attivo == true) {
+					return;
+				}
+				gen_attivo = true;
 			}
-			gen_attivo = true;
 			for (int i = 0; i < 40; i++) {
                 numeri_90[i] = i+1;
             }

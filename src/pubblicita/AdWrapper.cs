@@ -45,16 +45,23 @@ namespace casa_sistemi_free.pubblicita
     }
 
     /// <summary>
-    /// AdListener che rende OnAdLoaded come evento, per iscriversi con una lambda.
+    /// AdListener che rende OnAdLoaded e OnAdFailedToLoad come eventi, per iscriversi con una lambda.
     /// </summary>
     public class adlistener : AdListener
     {
         public event Action AdLoaded;
+        public event Action AdFailedToLoad;
 
         public override void OnAdLoaded()
         {
             base.OnAdLoaded();
             AdLoaded?.Invoke();
+        }
+
+        public override void OnAdFailedToLoad(int errorCode)
+        {
+            base.OnAdFailedToLoad(errorCode);
+            AdFailedToLoad?.Invoke();
         }
     }
 }

@@ -121,6 +121,9 @@ namespace casa_sistemi_free.schedina
 
         protected override void OnDestroy()
         {
+            if (_bannerad1 != null)
+                _bannerad1.Destroy();
+
             base.OnDestroy();
             GC.Collect();
         }

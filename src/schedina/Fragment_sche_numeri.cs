@@ -157,6 +157,13 @@ namespace casa_sistemi_free.schedina
             visualizza_num.Text = "";
             //Resettiamo i numeri
             numer = new int[0];
+            // A file that does not load leaves an empty ticket and says why.
+            if (termina_schedina != 0)
+            {
+                MainActivity.SCHEDINA_GLOBALE.numeri = new string[] { };
+                carica_schedina.ritorna_errore_testo_carica(termina_schedina, contesto);
+                return;
+            }
             for (int x = 0; x < MainActivity.SCHEDINA_GLOBALE.numeri.Length; x++)
             {
                 //Cicliamo per tutti i numeri

@@ -63,6 +63,9 @@ namespace casa_sistemi_free.schedina {
 			}
 		}
 
+		public Fragment_sche_salvataggi() {
+		}
+
 		/// <summary>
 		/// The activity is kept so the winnings dialog can be shown through its FragmentManager.
 		/// </summary>
@@ -73,6 +76,10 @@ namespace casa_sistemi_free.schedina {
 		public override void OnCreate(Bundle savedInstanceState) {
 
 			base.OnCreate(savedInstanceState);
+			// Recreated by the system with no arguments, the fragment takes its activity here.
+			if (act == null) {
+				act = Activity;
+			}
 		}
 
 		public override void OnResume() {
@@ -713,13 +720,13 @@ namespace casa_sistemi_free.schedina {
 					Class_operazioni o = new Class_operazioni();
 					stru_schedina trovato = new stru_schedina();
 					System.IO.FileInfo f = file[i];
-					o.carica_schedina(f.FullName, ref trovato);
+					int errore = o.carica_schedina(f.FullName, ref trovato);
 					Class_lista_salvataggi_schedina l = new Class_lista_salvataggi_schedina();
 					l.nome_file = System.IO.Path.GetFileNameWithoutExtension(f.FullName);
 					Class_controllo_vincite controllo = new Class_controllo_vincite();
 					// Each slip's win flag is computed from its numbers every time the page is
-					// shown. Nothing is cached between pages.
-					l.ok_vincita = controllo.controlla_vincite_schedine_ok(trovato.numeri);
+					// shown. Nothing is cached between pages. A file that does not load has not won.
+					l.ok_vincita = errore == 0 && controllo.controlla_vincite_schedine_ok(trovato.numeri);
 					salvataggi.Add(l);
 				}
 			}

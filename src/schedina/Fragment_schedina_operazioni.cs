@@ -338,14 +338,18 @@ namespace casa_sistemi_free.schedina
             //Se non è salvata, quindi nuova e non stesso nome salviamo una nuova schedina
             esito = salva_file.salva_schedina(MainActivity.percorso_cartella_schedine+"/" + edit_salva.Text + ".sc", MainActivity.SCHEDINA_GLOBALE);
                 
-            // Runs whatever the result code is, so the list refresh and the percorso update happen
-            // even after a failed write.
+            // The result is shown either way; after a failed write the list and percorso stay as
+            // they were.
             Class_operazioni ritorno_errore_testo = new Class_operazioni();
             ritorno_errore_testo.ritorna_errore_testo_salva(esito, Context);
+            if (esito != 0)
+            {
+                return;
+            }
             Fragment_sche_salvataggi.carica_salvataggi();
-            // Stored without the ".sc" extension. GetFileNameWithoutExtension then returns the
-            // bare name.
-            MainActivity.SCHEDINA_GLOBALE.percorso = MainActivity.percorso_cartella_schedine + "/" + edit_salva.Text;
+            // Stored with the ".sc" extension, as the file is. GetFileNameWithoutExtension then
+            // returns the name as typed, dots included.
+            MainActivity.SCHEDINA_GLOBALE.percorso = MainActivity.percorso_cartella_schedine + "/" + edit_salva.Text + ".sc";
             nome_salvataggio.Text = System.IO.Path.GetFileNameWithoutExtension(MainActivity.SCHEDINA_GLOBALE.percorso);
 
             return;

@@ -60,8 +60,8 @@ namespace casa_sistemi_free.sistemi
             ab.SetDisplayHomeAsUpEnabled(true);
             mDrawerLayout = FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
             pubblicit = FindViewById<LinearLayout>(Resource.Id.pubblicità2);
-            // The banner is created in code and added to the placeholder layout, and it is paused
-            // and resumed together with the activity.
+            // The banner is created in code and added to the placeholder layout, and it is paused,
+            // resumed and destroyed together with the activity.
             _bannerad1 = casa_sistemi_free.pubblicita.AdWrapper_banner.ConstructStandardBanner(this, Android.Gms.Ads.AdSize.SmartBanner, MainActivity.Banner);
             casa_sistemi_free.pubblicita.AdWrapper_banner.CustomBuild(_bannerad1);
             pubblicit.AddView(_bannerad1);
@@ -116,7 +116,7 @@ namespace casa_sistemi_free.sistemi
             // Fragment_numeri needs the activity so it can post UI updates from its background
             // thread.
             tabAdapter.AddFragment(new Fragment_numeri(this), "Numeri");
-            tabAdapter.AddFragment(new Fragment_visualizza_combinazioni(), "Numeri");
+            tabAdapter.AddFragment(new Fragment_visualizza_combinazioni(), "Combinazioni");
             tabAdapter.AddFragment(new Fragment_operazioni(), "Ope");
 
             viewPager.Adapter = tabAdapter;
@@ -203,6 +203,16 @@ namespace casa_sistemi_free.sistemi
             }
 
             base.OnResume();
+        }
+
+        protected override void OnDestroy()
+        {
+            if (_bannerad1 != null)
+            {
+                _bannerad1.Destroy();
+            }
+
+            base.OnDestroy();
         }
     }
 }

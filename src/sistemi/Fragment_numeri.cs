@@ -368,14 +368,14 @@ namespace casa_sistemi_free.sistemi
         {
 
             // The random draw runs off the UI thread while a spinner is shown. The dialog is
-            // hidden back on the UI thread.
+            // dismissed back on the UI thread.
             ProgressDialog progressDialog = ProgressDialog.Show(view.Context, GetString(Resource.String.caricamento), GetString(Resource.String.aspetta), true);
             new Thread(new ThreadStart(delegate
             {
 
                 elabora_casualita();
 
-                attivita.RunOnUiThread(() => progressDialog.Hide());
+                attivita.RunOnUiThread(() => progressDialog.Dismiss());
             })).Start();
 
         }

@@ -1,5 +1,6 @@
 // Stand-in for Play Services Ads, App Center, the Java types the app names and Xamarin.Android's
-// HTTP handler. Ads are plain placeholders: they load and close on their own, and nothing is paid.
+// HTTP handler. Ads are plain placeholders: they load (unless AD_NO_FILL is set) and close on their
+// own, and nothing is paid.
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -26,6 +27,7 @@ namespace Android.Gms.Ads
     public abstract class AdListener
     {
         public virtual void OnAdLoaded() { }
+        public virtual void OnAdFailedToLoad(int errorCode) { }
         public virtual void OnAdClosed() { }
     }
 
@@ -38,9 +40,13 @@ namespace Android.Gms.Ads
         public void LoadAd(AdRequest request) { }
         public void Pause() { }
         public void Resume() { }
+        public void Destroy() { }
     }
 
-    /// <summary>A full-page ad: it loads after the current UI work, and once shown it closes by itself.</summary>
+    /// <summary>
+    /// A full-page ad: it loads after the current UI work, and once shown it closes by itself. With
+    /// AD_NO_FILL set, as on a phone with no network, every load fails with no fill (code 3).
+    /// </summary>
     public class InterstitialAd
     {
         public InterstitialAd(Context context) { }
@@ -51,6 +57,11 @@ namespace Android.Gms.Ads
 
         public void LoadAd(AdRequest request) => Host.Post(() =>
         {
+            if (Environment.GetEnvironmentVariable("AD_NO_FILL") != null)
+            {
+                AdListener?.OnAdFailedToLoad(3);
+                return;
+            }
             IsLoaded = true;
             AdListener?.OnAdLoaded();
         });
