@@ -10,8 +10,8 @@ using Xunit;
 namespace tests
 {
     /// <summary>
-    /// One test a job (DESIGN.md J1–J13), each started from MainActivity on the device as a user
-    /// would. The server's latest draw is the record below, appended to its 2021.txt for each test.
+    /// Each test starts from MainActivity on the device as a user would. The server's latest draw
+    /// is the record below, appended to its 2021.txt for each test.
     /// </summary>
     public abstract class JobTest : IDisposable
     {
@@ -73,7 +73,7 @@ namespace tests
     public class StartJobTests : JobTest
     {
         [Fact]
-        public void J1_StartUpCopiesTheArchiveDownloadsTheYearAndShowsTheServersDraw()
+        public void StartUpCopiesTheArchiveDownloadsTheYearAndShowsTheServersDraw()
         {
             using var d = Phone.Open();
             string screen = d.Screen();
@@ -90,7 +90,7 @@ namespace tests
         }
 
         [Fact]
-        public void J1_RefusedPermissionShowsItsMessage()
+        public void RefusedPermissionShowsItsMessage()
         {
             using var d = Phone.Open(allow: false);
             Assert.Contains("== permission request: READ_EXTERNAL_STORAGE, WRITE_EXTERNAL_STORAGE", d.Screen());
@@ -102,7 +102,7 @@ namespace tests
         }
 
         [Fact]
-        public void J1_StorageWithNoRoomForTheFoldersStopsWithItsMessage()
+        public void StorageWithNoRoomForTheFoldersStopsWithItsMessage()
         {
             Phone.Clean();
             File.WriteAllText(Phone.Storage, "");   // a file where the storage folder should be
@@ -120,7 +120,7 @@ namespace tests
         [Theory]
         [InlineData(false)]   // server unreachable
         [InlineData(true)]    // server sends a draw with fewer fields
-        public void J2_OfflineStartUsesTheSavedDraw(bool shortDraw)
+        public void OfflineStartUsesTheSavedDraw(bool shortDraw)
         {
             Phone.Clean();
             // The copy an earlier run saved: another draw than the server's.
@@ -147,7 +147,7 @@ namespace tests
         }
 
         [Fact]
-        public void J2_OfflineStartWithNoSavedDrawShowsTheError()
+        public void OfflineStartWithNoSavedDrawShowsTheError()
         {
             Phone.Clean();
             Phone.StopServer();
@@ -166,7 +166,7 @@ namespace tests
     public class HomeJobTests : JobTest
     {
         [Fact]
-        public void J3_HomeShowsTheLatestDrawTheVersionAndOpensTheSocialLinks()
+        public void HomeShowsTheLatestDrawTheVersionAndOpensTheSocialLinks()
         {
             using var d = Phone.Open();
             string screen = d.Screen();
@@ -187,7 +187,7 @@ namespace tests
         }
 
         [Fact]
-        public void J4_GeneratorUnlocksAfterTheAdAndGivesFiveDifferentNumbersForATicket()
+        public void GeneratorUnlocksAfterTheAdAndGivesFiveDifferentNumbersForATicket()
         {
             using var d = Phone.Open();
             d.Run("tap imageButton1");
@@ -217,7 +217,7 @@ namespace tests
     public class SystemJobTests : JobTest
     {
         [Fact]
-        public void J5_TwelveSixteenAndEighteenOpenASystemButTheProOnesStayLocked()
+        public void TwelveSixteenAndEighteenOpenASystemButTheProOnesStayLocked()
         {
             using var d = Phone.Open();
             foreach (string pro in new[] { "24", "28" })
@@ -237,7 +237,7 @@ namespace tests
         }
 
         [Fact]
-        public void J6_BuiltSystemListsItsCombinationsWithTheDrawsNumbersMarked()
+        public void BuiltSystemListsItsCombinationsWithTheDrawsNumbersMarked()
         {
             using var d = Phone.Open();
             NewSystem(d, 1, 2, 3, 4, 5, 6, 7, 8, 9, 17, 22);
@@ -275,7 +275,7 @@ namespace tests
         }
 
         [Fact]
-        public void J7_SystemIsSavedAndTestedOnTheArchiveByYearMonthAndDay()
+        public void SystemIsSavedAndTestedOnTheArchiveByYearMonthAndDay()
         {
             using var d = Phone.Open();
             File.WriteAllText(Path.Combine(Phone.Archive, "2018.txt"), Archive2018);
@@ -312,7 +312,7 @@ namespace tests
         }
 
         [Fact]
-        public void J8_SavedSystemIsListedOpenedShownWithItsWinningsAndDeleted()
+        public void SavedSystemIsListedOpenedShownWithItsWinningsAndDeleted()
         {
             using var d = Phone.Open();
             NewSystem(d, 1, 2, 3, 9, 17, 30, 31, 32, 33, 34, 35, 36);
@@ -347,7 +347,7 @@ namespace tests
     public class TicketJobTests : JobTest
     {
         [Fact]
-        public void J9_DrawersNewTicketTakesUpToTwentyNumbers()
+        public void DrawersNewTicketTakesUpToTwentyNumbers()
         {
             using var d = Phone.Open();
             Assert.Contains("[menu] testa_scheda \"Schedina\"", d.Run("menu"));
@@ -366,7 +366,7 @@ namespace tests
         }
 
         [Fact]
-        public void J10_TicketIsSavedAndTestedOnTheArchiveByMonthAndYear()
+        public void TicketIsSavedAndTestedOnTheArchiveByMonthAndYear()
         {
             using var d = Phone.Open();
             File.WriteAllText(Path.Combine(Phone.Archive, "2018.txt"), Archive2018);
@@ -398,7 +398,7 @@ namespace tests
         }
 
         [Fact]
-        public void J11_SavedTicketIsListedOnItsPageOpenedShownWithItsWinningsAndDeleted()
+        public void SavedTicketIsListedOnItsPageOpenedShownWithItsWinningsAndDeleted()
         {
             using var d = Phone.Open();
             for (int i = 0; i < 10; i++)
@@ -441,7 +441,7 @@ namespace tests
         }
 
         [Fact]
-        public void J11_ABrokenTicketFileIsListedBesideTheOthersAndRefusedOnOpening()
+        public void ABrokenTicketFileIsListedBesideTheOthersAndRefusedOnOpening()
         {
             Phone.Clean();
             Directory.CreateDirectory(Phone.Tickets);
@@ -461,7 +461,7 @@ namespace tests
     public class ShareAndNavigationJobTests : JobTest
     {
         [Fact]
-        public void J12_SystemAndTicketAreSharedAsText()
+        public void SystemAndTicketAreSharedAsText()
         {
             using var d = Phone.Open();
             NewSystem(d, 1, 2, 3, 9, 17, 30, 31, 32, 33, 34, 35, 36);
@@ -476,7 +476,7 @@ namespace tests
         }
 
         [Fact]
-        public void J13_DrawersAndBackMoveBetweenTheScreens()
+        public void DrawersAndBackMoveBetweenTheScreens()
         {
             using var d = Phone.Open();
             Assert.StartsWith("== Activity_sistemi", Do(d, "tab 1", "tap lista_sistemi_16"));
