@@ -161,10 +161,10 @@ namespace casa_sistemi_free
 
                 // The length checks guard against an empty result array, which counts as not
                 // granted.
-                bool rea = (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted);
-                bool writ = (grantResults.Length > 1 && grantResults[1] == Android.Content.PM.Permission.Granted);
+                bool lettura = (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted);
+                bool scrittura = (grantResults.Length > 1 && grantResults[1] == Android.Content.PM.Permission.Granted);
 
-                if (rea && writ)
+                if (lettura && scrittura)
                 {
                     await operazioni();
                 }
@@ -246,9 +246,9 @@ namespace casa_sistemi_free
 
             //crea cartella
 
-            bool b = crea_cartella();
+            bool esito = crea_cartella();
 
-            if (b == false)
+            if (esito == false)
             {
                 testo_caricamento.Text = "Archivio non aggiornato riavvia l' app";
                 return;
@@ -260,12 +260,11 @@ namespace casa_sistemi_free
 
             //aggiorna archivio anno corrente
 
-             bool aggiornato = await aggiorna_archivio_anno_corrente("vincicasa");
             // Steps run in order: folders, bundled past years, current year download, latest draw.
             // The archive files must exist before the main activity loads them.
-            b = aggiornato;
+            esito = await aggiorna_archivio_anno_corrente("vincicasa");
 
-            if(b == false)
+            if(esito == false)
             {
                 testo_caricamento.Text = "Senza le autorizzazioni non posso avviare l' app, riavvia l' app";
             }
@@ -274,22 +273,20 @@ namespace casa_sistemi_free
 
             //aggiorna estrazione corrente
 
-            bool estrazione = await aggiorna_estrazione("vincicasa");
-
-            b = estrazione;
+            esito = await aggiorna_estrazione("vincicasa");
 
             // If the draw cannot be downloaded or parsed, the copy saved by the last successful
             // run is used. Only when there is no such copy does startup stop here.
-            if (b == false)
+            if (esito == false)
             {
                 //provo a fare operazioni offline
 
-                b = leggi_offline();
+                esito = leggi_offline();
 
 
                 //se non ci riesco ritorno errorea
 
-                if (b == false)
+                if (esito == false)
                 {
                     RunOnUiThread(() =>
                     {
@@ -326,14 +323,14 @@ namespace casa_sistemi_free
         private bool aggiorna_archivio()
         {
 
-            string conte = "";
+            string contenuto = "";
 
 
             if (!System.IO.File.Exists(percorso_cartella_archivio + "/2014.txt"))
             {
                 using (var reader = new StreamReader(Assets.Open("2014.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
                 }
 
                 // The file is created and closed before the writer opens it. The writer then
@@ -343,7 +340,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2014.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -352,7 +349,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2015.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -361,7 +358,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2015.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -370,7 +367,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2016.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -379,7 +376,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2016.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -391,7 +388,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2017.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -400,7 +397,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2017.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -410,7 +407,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2018.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -419,7 +416,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2018.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -430,7 +427,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2019.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -439,7 +436,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2019.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -449,7 +446,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2020.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -458,7 +455,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2020.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -468,7 +465,7 @@ namespace casa_sistemi_free
             {
                 using (var reader = new StreamReader(Assets.Open("2021.txt")))
                 {
-                    conte = reader.ReadToEnd();
+                    contenuto = reader.ReadToEnd();
 
                 }
 
@@ -477,7 +474,7 @@ namespace casa_sistemi_free
                 using (StreamWriter write = new StreamWriter(percorso_cartella_archivio + "/2021.txt"))
                 {
 
-                    write.Write(conte);
+                    write.Write(contenuto);
 
                 }
             }
@@ -515,10 +512,10 @@ namespace casa_sistemi_free
          
 
 
-            JObject jj = await leggi_archivio(tipo,Class_settaggi.anno_odierno.ToString());
+            JObject risposta = await leggi_archivio(tipo,Class_settaggi.anno_odierno.ToString());
 
 
-            if (jj == null)
+            if (risposta == null)
             {
                 return false;
             }
@@ -526,7 +523,7 @@ namespace casa_sistemi_free
 
             //converte in stringa
 
-            string valori = Convert.ToString(jj["valore"]);
+            string valori = Convert.ToString(risposta["valore"]);
 
 
 
@@ -560,17 +557,17 @@ namespace casa_sistemi_free
         {
 
             //legge dal server
-            JObject jj = await leggi_estrazione(tipo);
+            JObject risposta = await leggi_estrazione(tipo);
 
 
-            if (jj == null)
+            if (risposta == null)
             {
                 return false;
             }
 
 
     
-            string valori = Convert.ToString(jj["valore"]);
+            string valori = Convert.ToString(risposta["valore"]);
 
             if(valori == string.Empty || valori == null)
             {
@@ -635,9 +632,9 @@ namespace casa_sistemi_free
         {
             try
             {
-                using HttpClient proxy = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
+                using HttpClient client = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
 
-                using HttpResponseMessage response = await proxy.GetAsync(Class_settaggi.link_estrazione + "/" + tipo);
+                using HttpResponseMessage response = await client.GetAsync(Class_settaggi.link_estrazione + "/" + tipo);
 
                 response.EnsureSuccessStatusCode();
 
@@ -665,9 +662,9 @@ namespace casa_sistemi_free
         {
             try
             {
-                using HttpClient proxy = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
+                using HttpClient client = new HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
 
-                using HttpResponseMessage response = await proxy.GetAsync(Class_settaggi.link_archivio + "/"+tipo+"/"+anno);
+                using HttpResponseMessage response = await client.GetAsync(Class_settaggi.link_archivio + "/"+tipo+"/"+anno);
 
                 response.EnsureSuccessStatusCode();
 
