@@ -138,8 +138,7 @@ namespace casa_sistemi_free
             MainActivity.SISTEMA_GLOBALE.lista_combinazioni = new List<string[]>();
             MainActivity.SISTEMA_GLOBALE.tipo_sistema = tipo_sistema;
             //impostiamo tipo sistema testo
-            Class_operazioni a = new Class_operazioni();
-            MainActivity.SISTEMA_GLOBALE.tipo_sistema_testo = a.ritorna_tipo_sistema_testo(MainActivity.SISTEMA_GLOBALE.tipo_sistema);
+            MainActivity.SISTEMA_GLOBALE.tipo_sistema_testo = ritorna_tipo_sistema_testo(MainActivity.SISTEMA_GLOBALE.tipo_sistema);
             MainActivity.SISTEMA_GLOBALE.versione = versione;
             MainActivity.SISTEMA_GLOBALE.salva = false;
             MainActivity.SISTEMA_GLOBALE.percorso = "";
@@ -408,14 +407,14 @@ namespace casa_sistemi_free
         /// Carica_e_apri_sistema.
         /// </summary>
         /// <param name="act">Attivita corrente.</param>
-        /// <param name="perco">Percorso file sistema.</param>
-        public void carica_e_apri_sistema(Android.App.Activity act, string perco)
+        /// <param name="percorso">Percorso file sistema.</param>
+        public void carica_e_apri_sistema(Android.App.Activity act, string percorso)
         {
             #region variabili iniziali caricamento
             // Loading directly into the shared global replaces it even on failure, because
             // carica_sistema assigns a new sistema before any check. After an error the previous
             // system is lost.
-            int err = carica_sistema(perco, ref MainActivity.SISTEMA_GLOBALE);
+            int err = carica_sistema(percorso, ref MainActivity.SISTEMA_GLOBALE);
             if (err != 0)
             {
                 ritorna_errore_testo_carica(err, act);
@@ -444,7 +443,7 @@ namespace casa_sistemi_free
             //start new thread
             new Thread(new ThreadStart(delegate
             {
-                Android.Content.Intent actss = null;
+                Android.Content.Intent intent = null;
                 // put the time consuming operation here 
                 if (err == 0)
                 {
@@ -453,35 +452,35 @@ namespace casa_sistemi_free
                         case Class_operazioni.enum_sistemi.nessuno:
                             break;
                         case Class_operazioni.enum_sistemi.sistema12:
-                            actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                            intent = new Android.Content.Intent(act, typeof(Activity_sistemi));
+                            intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
                             // StartActivity and Finish are called from the worker thread; the
                             // progress dialog is dismissed after the switch.
-                            act.StartActivity(actss);
+                            act.StartActivity(intent);
                             act.Finish();
                             break;
                         case Class_operazioni.enum_sistemi.sistema16:
-                            actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
-                            act.StartActivity(actss);
+                            intent = new Android.Content.Intent(act, typeof(Activity_sistemi));
+                            intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                            act.StartActivity(intent);
                             act.Finish();
                             break;
                         case Class_operazioni.enum_sistemi.sistema18:
-                            actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
-                            act.StartActivity(actss);
+                            intent = new Android.Content.Intent(act, typeof(Activity_sistemi));
+                            intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                            act.StartActivity(intent);
                             act.Finish();
                             break;
                         case Class_operazioni.enum_sistemi.sistema24:
-                            actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
-                            act.StartActivity(actss);
+                            intent = new Android.Content.Intent(act, typeof(Activity_sistemi));
+                            intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                            act.StartActivity(intent);
                             act.Finish();
                             break;
                         case Class_operazioni.enum_sistemi.sistema28:
-                            actss = new Android.Content.Intent(act, typeof(Activity_sistemi));
-                            actss.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
-                            act.StartActivity(actss);
+                            intent = new Android.Content.Intent(act, typeof(Activity_sistemi));
+                            intent.SetFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                            act.StartActivity(intent);
                             act.Finish();
                             break;
                     }
@@ -651,13 +650,13 @@ namespace casa_sistemi_free
             {
                 return 1;
             }
-            string sistema = "";
+            string testo_schedina = "";
             //leggi il file riceviti in formato stringa
             try
             {
                 using (System.IO.StreamReader sr = new System.IO.StreamReader(percorso))
                 {
-                    sistema = sr.ReadToEnd();
+                    testo_schedina = sr.ReadToEnd();
                 }
             }
             catch (Exception)
@@ -666,12 +665,12 @@ namespace casa_sistemi_free
             }
 
             // esci se vuoto
-            if (sistema == string.Empty || sistema == null)
+            if (testo_schedina == string.Empty || testo_schedina == null)
             {
                 return 3;
             }
             //se il file è corretto procedi dividendo i punti principali
-            string[] parti = sistema.Split('@');
+            string[] parti = testo_schedina.Split('@');
             //ritorna errore se non sono presenti versione e chiave
             if (parti.Length < 2)
             {

@@ -63,7 +63,7 @@ namespace casa_sistemi_free
                         numero += controlla_numero(combo[4], temp);
 
 
-                        // These are reset for every pair, so each call to ritorna_costo adds only
+                        // These are reset for every pair, so each call to aggiungi_vincite adds only
                         // this pair's wins.
                         int vincita2 = 0;
                         int vincita3 = 0;
@@ -97,7 +97,7 @@ namespace casa_sistemi_free
                                 vincita5 += 1;
                                 break;
                         }
-                    ritorna_costo(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
+                    aggiungi_vincite(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
 
                 }
                     
@@ -181,7 +181,7 @@ namespace casa_sistemi_free
                                 vincita5 += 1;
                                 break;
                         }
-                    ritorna_costo(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
+                    aggiungi_vincite(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
 
 
 
@@ -260,7 +260,7 @@ namespace casa_sistemi_free
                             break;
                     }
                 
-               ritorna_costo(ref retorno, carica_archivio, vincita2, vincita3, vincita4, vincita5);
+               aggiungi_vincite(ref retorno, carica_archivio, vincita2, vincita3, vincita4, vincita5);
 
             }
 
@@ -342,7 +342,7 @@ namespace casa_sistemi_free
                         vincita5 += 1;
                         break;
                 }
-                ritorna_costo(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
+                aggiungi_vincite(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
 
             }
 
@@ -420,7 +420,7 @@ namespace casa_sistemi_free
                         vincita5 += 1;
                         break;
                 }
-                ritorna_costo(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
+                aggiungi_vincite(ref retorno, temp, vincita2, vincita3, vincita4, vincita5);
                     
 
 
@@ -431,7 +431,7 @@ namespace casa_sistemi_free
         }
 
         /// <summary>
-        /// Ticket test against a single day's draw, so ritorna_costo runs exactly once.
+        /// Ticket test against a single day's draw, so aggiungi_vincite runs exactly once.
         /// </summary>
         public struttura_test esegui_test_schedina(string[] nume,string anno, string mese,string giorno,ref bool ok)
         {
@@ -495,7 +495,7 @@ namespace casa_sistemi_free
                         vincita5 += 1;
                         break;
                 }
-                    ritorna_costo(ref retorno, carica_archivio, vincita2, vincita3, vincita4, vincita5);
+                    aggiungi_vincite(ref retorno, carica_archivio, vincita2, vincita3, vincita4, vincita5);
                     
 
             return retorno;
@@ -506,7 +506,7 @@ namespace casa_sistemi_free
         /// multiplied by how many wins of that category this pair produced. For example, with 3
         /// matches and a v2 of 5, vin_due grows by 5 * 3 = 15. Passing zeros leaves stu unchanged.
         /// </summary>
-        public void ritorna_costo(ref struttura_test stu, Class_struttura_archivio arch, int d2, int d3, int d4, int d5)
+        public void aggiungi_vincite(ref struttura_test stu, Class_struttura_archivio arch, int d2, int d3, int d4, int d5)
         {
 
             stu.vin_due += Convert.ToSingle(arch.v2) * d2;
