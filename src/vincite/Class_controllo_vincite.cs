@@ -15,23 +15,18 @@ namespace casa_sistemi_free.vincite
             for (int i = 0; i < miei_numeri.Count; i++)
             {
                 int conto_numeri = 0;
-                int numeri = 0;
-                string[] conta = miei_numeri[i];
+                string[] combinazione = miei_numeri[i];
                 // Only the first five cells of each entry are compared, so extra cells are ignored
                 // and fewer than five throw.
-                conto_numeri += controlla_numero(conta[0]);
-                conto_numeri += controlla_numero(conta[1]);
-                conto_numeri += controlla_numero(conta[2]);
-                conto_numeri += controlla_numero(conta[3]);
-                conto_numeri += controlla_numero(conta[4]);
+                conto_numeri += controlla_numero(combinazione[0]);
+                conto_numeri += controlla_numero(combinazione[1]);
+                conto_numeri += controlla_numero(combinazione[2]);
+                conto_numeri += controlla_numero(combinazione[3]);
+                conto_numeri += controlla_numero(combinazione[4]);
                 if (conto_numeri > 1)
                 {
                     return true;
 
-                }
-                if (numeri > 0)
-                {
-                    return true;
                 }
             }
             return false;
@@ -115,10 +110,10 @@ namespace casa_sistemi_free.vincite
 
             // Totals per level are the prize value times the count. The values are parsed with
             // ritorna_numero on each call.
-            vinc.vin_due = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val2))) * vinc.due);
-            vinc.vin_tre = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val3))) * vinc.tre);
-            vinc.vin_quattro = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val4))) * vinc.quattro);
-            vinc.vin_cinque = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val5))) * vinc.cinque);
+            vinc.vin_due = ritorna_numero(MainActivity.VALORI_SERVER.val2) * vinc.due;
+            vinc.vin_tre = ritorna_numero(MainActivity.VALORI_SERVER.val3) * vinc.tre;
+            vinc.vin_quattro = ritorna_numero(MainActivity.VALORI_SERVER.val4) * vinc.quattro;
+            vinc.vin_cinque = ritorna_numero(MainActivity.VALORI_SERVER.val5) * vinc.cinque;
 
             return vinc;
 
@@ -151,42 +146,42 @@ namespace casa_sistemi_free.vincite
                 det.num_vinc = new int[] { };
                 det.schedina = 0;
                 det.vincita = 0;
-                string[] conta = miei_numeri[i];
+                string[] combinazione = miei_numeri[i];
                 conto_numeri = 0;
 
-                conto_numeri += controlla_numero(conta[0]);
-                conto_numeri += controlla_numero(conta[1]);
-                conto_numeri += controlla_numero(conta[2]);
-                conto_numeri += controlla_numero(conta[3]);
-                conto_numeri += controlla_numero(conta[4]);
+                conto_numeri += controlla_numero(combinazione[0]);
+                conto_numeri += controlla_numero(combinazione[1]);
+                conto_numeri += controlla_numero(combinazione[2]);
+                conto_numeri += controlla_numero(combinazione[3]);
+                conto_numeri += controlla_numero(combinazione[4]);
 
                 // num_vinc collects the positions 0 to 4 of the matching cells, in ascending
                 // order.
-                if (controlla_numero(conta[0]) == 1)
+                if (controlla_numero(combinazione[0]) == 1)
                 {
                     det.schedina = (i + 1);
                     Array.Resize(ref det.num_vinc, det.num_vinc.Length + 1);
                     det.num_vinc[det.num_vinc.Length - 1] = 0;
                 }
-                if (controlla_numero(conta[1]) == 1)
+                if (controlla_numero(combinazione[1]) == 1)
                 {
                     det.schedina = (i + 1);
                     Array.Resize(ref det.num_vinc, det.num_vinc.Length + 1);
                     det.num_vinc[det.num_vinc.Length - 1] = 1;
                 }
-                if (controlla_numero(conta[2]) == 1)
+                if (controlla_numero(combinazione[2]) == 1)
                 {
                     det.schedina = (i + 1);
                     Array.Resize(ref det.num_vinc, det.num_vinc.Length + 1);
                     det.num_vinc[det.num_vinc.Length - 1] = 2;
                 }
-                if (controlla_numero(conta[3]) == 1)
+                if (controlla_numero(combinazione[3]) == 1)
                 {
                     det.schedina = (i + 1);
                     Array.Resize(ref det.num_vinc, det.num_vinc.Length + 1);
                     det.num_vinc[det.num_vinc.Length - 1] = 3;
                 }
-                if (controlla_numero(conta[4]) == 1)
+                if (controlla_numero(combinazione[4]) == 1)
                 {
                     det.schedina = (i + 1);
                     Array.Resize(ref det.num_vinc, det.num_vinc.Length + 1);
@@ -201,39 +196,39 @@ namespace casa_sistemi_free.vincite
                 {
                     case 2:
                         vinc.due++;
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val2))) * 1);
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val2) * 1;
                         break;
                     case 3:
                         vinc.due += 3;
                         vinc.tre++;
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val2))) * 3);
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val3))) * 1);
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val2) * 3;
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val3) * 1;
                         break;
                     case 4:
                         vinc.due += 6;
                         vinc.tre += 4;
                         vinc.quattro++;
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val2))) * 6);
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val3))) * 4);
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val4))) * 1);
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val2) * 6;
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val3) * 4;
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val4) * 1;
                         break;
                     case 5:
                         vinc.cinque++;
                         vinc.quattro += 5;
                         vinc.tre += 10;
                         vinc.due += 10;
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val2))) * 10);
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val3))) * 10);
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val4))) * 5);
-                        det.vincita += ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val5))) * 1);
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val2) * 10;
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val3) * 10;
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val4) * 5;
+                        det.vincita += ritorna_numero(MainActivity.VALORI_SERVER.val5) * 1;
                         break;
                 }
                 vinc.lista_det.Add(det);
             }
-            vinc.vin_due = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val2))) * vinc.due);
-            vinc.vin_tre = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val3))) * vinc.tre);
-            vinc.vin_quattro = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val4))) * vinc.quattro);
-            vinc.vin_cinque = ((Convert.ToSingle(ritorna_numero(MainActivity.VALORI_SERVER.val5))) * vinc.cinque);
+            vinc.vin_due = ritorna_numero(MainActivity.VALORI_SERVER.val2) * vinc.due;
+            vinc.vin_tre = ritorna_numero(MainActivity.VALORI_SERVER.val3) * vinc.tre;
+            vinc.vin_quattro = ritorna_numero(MainActivity.VALORI_SERVER.val4) * vinc.quattro;
+            vinc.vin_cinque = ritorna_numero(MainActivity.VALORI_SERVER.val5) * vinc.cinque;
 
             return vinc;
         }
