@@ -45,7 +45,7 @@ namespace casa_sistemi_free.principale
         /// Numbers are drawn from this pool, filled with 1 to 40 before each run; random_1_numero
         /// picks any slot, so draws can repeat.
         /// </summary>
-        int[] numeri_90 = new int[40];
+        int[] numeri_estraibili = new int[40];
         readonly Random random = new Random();
         readonly object syncLock = new object();
         /// <summary>
@@ -313,8 +313,8 @@ namespace casa_sistemi_free.principale
 				}
 				gen_attivo = true;
 			}
-			for (int i = 0; i < 40; i++) {
-                numeri_90[i] = i+1;
+			for (int i = 0; i < numeri_estraibili.Length; i++) {
+                numeri_estraibili[i] = i+1;
             }
 
             // Pauses grow as the spin slows: 11 frames at 100 ms, 6 at 150, 5 at 200, 4 at 250,
@@ -324,74 +324,74 @@ namespace casa_sistemi_free.principale
                 if (i <= 10)
                 {
                     Thread.Sleep(100);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i >= 11 && i <= 16)
                 {
                     Thread.Sleep(150);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i >= 17 && i <= 21)
                 {
                     Thread.Sleep(200);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i >= 22 && i <= 25)
                 {
                     Thread.Sleep(250);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i == 26)
                 {
                     Thread.Sleep(300);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i == 27)
                 {
                     Thread.Sleep(350);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i == 28)
                 {
                     Thread.Sleep(400);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
                 if (i == 29)
                 {
                     Thread.Sleep(450);
-                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_90); });
-                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_90); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[0].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[1].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[2].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[3].Text = random_1_numero(numeri_estraibili); });
+                    attivita.RunOnUiThread(() => { generatore_numeri[4].Text = random_1_numero(numeri_estraibili); });
                 }
 
             }
@@ -404,11 +404,11 @@ namespace casa_sistemi_free.principale
 			// Redraws all five until no two match; with 40 values a clean set is likely within a
 			// few tries.
 			do {
-                num1 = random_1_numero(numeri_90);
-                num2 = random_1_numero(numeri_90);
-                num3 = random_1_numero(numeri_90);
-                num4 = random_1_numero(numeri_90);
-                num5 = random_1_numero(numeri_90);
+                num1 = random_1_numero(numeri_estraibili);
+                num2 = random_1_numero(numeri_estraibili);
+                num3 = random_1_numero(numeri_estraibili);
+                num4 = random_1_numero(numeri_estraibili);
+                num5 = random_1_numero(numeri_estraibili);
 
 				// Reset on each pass so a duplicate from an earlier try does not force another
 				// loop.

@@ -87,7 +87,7 @@ namespace casa_sistemi_free.schedina
             visualizza_num.SetTextColor(Android.Graphics.Color.Lime);
 
             // Cells start green here, but carica repaints them lime straight after.
-            for (int x = 0; x < 40; x++)
+            for (int x = 0; x < num.Length; x++)
             {
                 num[x].Click += num_Click;
                 num[x].SetTextColor(Android.Graphics.Color.Green);

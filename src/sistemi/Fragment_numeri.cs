@@ -10,7 +10,7 @@ using Android.Widget;
 namespace casa_sistemi_free.sistemi
 {
     /// <summary>
-    /// Number grid of 40 cells. The user picks exactly NUMERO_COMBINAZIONI of them, or draws them
+    /// Number grid of 40 cells. The user picks exactly NUMERI_SISTEMA of them, or draws them
     /// at random, and then builds the combinations.
     /// </summary>
     public class Fragment_numeri : Android.Support.V4.App.Fragment
@@ -32,13 +32,13 @@ namespace casa_sistemi_free.sistemi
         /// </summary>
         int MASSIMO_COMBINAZIONI;
 
-        int NUMERO_COMBINAZIONI;
+        int NUMERI_SISTEMA;
 
         TextView[] numeri = new TextView[40];
         /// <summary>
         /// Pool for random picks, holding 1 to 40.
         /// </summary>
-        int[] numeri_90 = new int[40];
+        int[] numeri_estraibili = new int[40];
         readonly System.Random random = new Random();
         readonly object syncLock = new object();
 
@@ -62,35 +62,35 @@ namespace casa_sistemi_free.sistemi
             switch (MainActivity.SISTEMA_GLOBALE.tipo_sistema)
             {
                 case Class_operazioni.enum_sistemi.sistema12:
-                    NUMERO_COMBINAZIONI = 12;
+                    NUMERI_SISTEMA = 12;
                     MASSIMO_COMBINAZIONI = cop.massimo_sistema12;
                     view = inflater.Inflate(Resource.Layout.layout_sistemi_numeri, container, false);
                     crea_sistema_normale();
                     carica_numeri_sistemi_normale();
                     break;
                 case Class_operazioni.enum_sistemi.sistema16:
-                    NUMERO_COMBINAZIONI = 16;
+                    NUMERI_SISTEMA = 16;
                     MASSIMO_COMBINAZIONI = cop.massimo_sistema16;
                     view = inflater.Inflate(Resource.Layout.layout_sistemi_numeri, container, false);
                     crea_sistema_normale();
                     carica_numeri_sistemi_normale();
                     break;
                 case Class_operazioni.enum_sistemi.sistema18:
-                    NUMERO_COMBINAZIONI = 18;
+                    NUMERI_SISTEMA = 18;
                     MASSIMO_COMBINAZIONI = cop.massimo_sistema18;
                     view = inflater.Inflate(Resource.Layout.layout_sistemi_numeri, container, false);
                     crea_sistema_normale();
                     carica_numeri_sistemi_normale();
                     break;
                 case Class_operazioni.enum_sistemi.sistema24:
-                    NUMERO_COMBINAZIONI = 24;
+                    NUMERI_SISTEMA = 24;
                     MASSIMO_COMBINAZIONI = cop.massimo_sistema24;
                     view = inflater.Inflate(Resource.Layout.layout_sistemi_numeri, container, false);
                     crea_sistema_normale();
                     carica_numeri_sistemi_normale();
                     break;
                 case Class_operazioni.enum_sistemi.sistema28:
-                    NUMERO_COMBINAZIONI = 28;
+                    NUMERI_SISTEMA = 28;
                     MASSIMO_COMBINAZIONI = cop.massimo_sistema28;
                     view = inflater.Inflate(Resource.Layout.layout_sistemi_numeri, container, false);
                     crea_sistema_normale();
@@ -158,9 +158,9 @@ namespace casa_sistemi_free.sistemi
 
 
             // Index xf maps to number xf+1, matching the order of the cells num1 to num40.
-            for (int xf = 0; xf < 40; xf++)
+            for (int xf = 0; xf < numeri_estraibili.Length; xf++)
             {
-                numeri_90[xf] = (xf + 1);
+                numeri_estraibili[xf] = (xf + 1);
             }
 
             //creo il bottone casualità
@@ -262,7 +262,7 @@ namespace casa_sistemi_free.sistemi
                 // Counts the selection as it would be with this cell added. Going past the limit
                 // only shows a toast.
                 lung++;
-                if (lung <= (NUMERO_COMBINAZIONI))
+                if (lung <= (NUMERI_SISTEMA))
                 {
                     comando.SetBackgroundResource(Resource.Drawable.borda_blue_selezionato);
                     con_numeri[numero] = true;
@@ -277,10 +277,10 @@ namespace casa_sistemi_free.sistemi
                     }
 
                 }
-                if (lung > (NUMERO_COMBINAZIONI))
+                if (lung > (NUMERI_SISTEMA))
                 {
                     Android.Widget.Toast t = Android.Widget.Toast.MakeText(view.Context, (GetString(Resource.String.error_max))
-                      + NUMERO_COMBINAZIONI.ToString() + GetString(Resource.String.GIOCA_TANTI_NUMERI), ToastLength.Long);
+                      + NUMERI_SISTEMA.ToString() + GetString(Resource.String.GIOCA_TANTI_NUMERI), ToastLength.Long);
                     t.Show();
                 }
             }
@@ -298,11 +298,11 @@ namespace casa_sistemi_free.sistemi
                 }
             }
             // The combinations are built only when exactly the required count is selected.
-            if (lung != NUMERO_COMBINAZIONI)
+            if (lung != NUMERI_SISTEMA)
             {
                 ///mancano combinazioni
                 Android.Widget.Toast t = Android.Widget.Toast.MakeText(view.Context,
-                    GetString(Resource.String.mancano) + (NUMERO_COMBINAZIONI - lung).ToString()
+                    GetString(Resource.String.mancano) + (NUMERI_SISTEMA - lung).ToString()
                     + GetString(Resource.String.GIOCA_TANTI_NUMERI), ToastLength.Long);
                 t.Show();
                 return;
@@ -383,16 +383,16 @@ namespace casa_sistemi_free.sistemi
         void elabora_casualita()
         {
             int[] num_t = new int[0];
-            for (int g = 0; g < NUMERO_COMBINAZIONI; g++)
+            for (int g = 0; g < NUMERI_SISTEMA; g++)
             {
                 bool ok = false;
                 int prova = 0;
 
                 // Redraws until the value is not already picked. This always ends because
-                // NUMERO_COMBINAZIONI is at most 28, below 40.
+                // NUMERI_SISTEMA is at most 28, below 40.
                 do
                 {
-                    prova = random_1_numero(numeri_90);
+                    prova = random_1_numero(numeri_estraibili);
                     //se va bene esce
                     ok = true;
                     for (int an = 0; an < num_t.Length; an++)
