@@ -123,7 +123,6 @@ namespace casa_sistemi_free.schedina
                 num[Convert.ToInt32(MainActivity.SCHEDINA_GLOBALE.numeri[x]) - 1].SetTextColor(Android.Graphics.Color.White);
                
             }
-            string riempitivo = "";
             visualizza_num.Text = "";
             // Joins the numbers with " - ", for example 3, 17 and 40 become "3 - 17 - 40".
             for (int x = 0; x < numer.Length; x++)
@@ -137,13 +136,12 @@ namespace casa_sistemi_free.schedina
                     visualizza_num.Text += numer[x].ToString() + " - ";
                 }
             }
-            riempitivo = "";
         }
         /// <summary>
         /// Static entry point used after a file is picked. It loads the file into SCHEDINA_GLOBALE,
-        /// then repaints just as carica does. The load result is not checked before the repaint.
+        /// then repaints just as carica does; a file that does not load leaves an empty ticket.
         /// </summary>
-        public static void  carica_remoto(string percoso)
+        public static void  carica_remoto(string percorso)
         {
             //Cicliamo per tutti i numeri
             for (int y = 0; y < num.Length; y++)
@@ -152,16 +150,16 @@ namespace casa_sistemi_free.schedina
                 num[y].SetTextColor(Android.Graphics.Color.Lime);
             }
 
-            Class_operazioni carica_schedina = new Class_operazioni();
-            int termina_schedina = carica_schedina.carica_schedina(percoso, ref MainActivity.SCHEDINA_GLOBALE);
+            Class_operazioni operazioni = new Class_operazioni();
+            int esito = operazioni.carica_schedina(percorso, ref MainActivity.SCHEDINA_GLOBALE);
             visualizza_num.Text = "";
             //Resettiamo i numeri
             numer = new int[0];
             // A file that does not load leaves an empty ticket and says why.
-            if (termina_schedina != 0)
+            if (esito != 0)
             {
                 MainActivity.SCHEDINA_GLOBALE.numeri = new string[] { };
-                carica_schedina.ritorna_errore_testo_carica(termina_schedina, contesto);
+                operazioni.ritorna_errore_testo_carica(esito, contesto);
                 return;
             }
             for (int x = 0; x < MainActivity.SCHEDINA_GLOBALE.numeri.Length; x++)
@@ -173,7 +171,6 @@ namespace casa_sistemi_free.schedina
                 num[Convert.ToInt32(MainActivity.SCHEDINA_GLOBALE.numeri[x]) - 1].SetTextColor(Android.Graphics.Color.White);
 
             }
-            string riempitivo = "";
             visualizza_num.Text = "";
             for (int x = 0; x < numer.Length; x++)
             {
@@ -186,7 +183,6 @@ namespace casa_sistemi_free.schedina
                     visualizza_num.Text += numer[x].ToString() + " - ";
                 }
             }
-            riempitivo = "";
             Toast.MakeText(contesto, contesto.GetString(Resource.String.schedina_caricata), ToastLength.Long).Show();
         }
 
@@ -228,7 +224,6 @@ namespace casa_sistemi_free.schedina
                 }
             
 
-            string riempitivo = "";
             visualizza_num.Text = "";
             // Replaced with a new array on every tap, so the global always mirrors numer in the
             // order of picking.
