@@ -30,35 +30,35 @@ namespace casa_sistemi_free.schedina {
 		static ImageButton avanti, indietro;
 		static int inizio = 0, fine = 0;
 		static TextView salvataggi_di;
-		static int numero_massimo_salvataggi;
+		static int numero_pagine;
 		/// <summary>
 		/// This list holds only the slips of the current page, at most ten. Its index matches the
 		/// card slot index.
 		/// </summary>
 		static List<Class_lista_salvataggi_schedina> salvataggi = new List<Class_lista_salvataggi_schedina>();
-		static int numero_salvataggi_interni;
+		static int pagina_interna;
 		Activity act;
 		/// <summary>
 		/// This is the zero-based index of the current page. The setter clamps moves past either
 		/// end, so the paging buttons can step without checking bounds.
 		/// </summary>
-		static int numero_salvataggi {
+		static int pagina {
 			get {
-				return numero_salvataggi_interni;
+				return pagina_interna;
 			}
 			set {
 				// Stepping onto the page count, one past the last page, puts the index back on the
 				// last page. For example, with 3 pages, going forward from index 2 gives 3, which
-				// is stored as 2. The setter also lowers numero_massimo_salvataggi by one, but
+				// is stored as 2. The setter also lowers numero_pagine by one, but
 				// carica_salvataggi recounts it from the files straight afterwards.
-				if (value == numero_massimo_salvataggi) {
-					numero_massimo_salvataggi = value - 1;
-					numero_salvataggi_interni = numero_massimo_salvataggi;
+				if (value == numero_pagine) {
+					numero_pagine = value - 1;
+					pagina_interna = numero_pagine;
 				} else if (value == -1) {
-					numero_salvataggi = 0;
-					numero_salvataggi_interni = 0;
+					pagina = 0;
+					pagina_interna = 0;
 				} else {
-					numero_salvataggi_interni = value;
+					pagina_interna = value;
 				}
 			}
 		}
@@ -182,8 +182,8 @@ namespace casa_sistemi_free.schedina {
 			indietro.Click += Indietro_Click;
 			// The maximum is set to 1 before the index is reset to 0. If the maximum were still 0,
 			// setting 0 would hit the first branch of the setter and briefly store -1.
-			numero_massimo_salvataggi = 1;
-			numero_salvataggi = 0;
+			numero_pagine = 1;
+			pagina = 0;
 			// Slips are loaded only once the win check is ready and the layout has its cards. Any
 			// failure while loading is swallowed, so the view is still returned, with the cards as
 			// the layout defines them.
@@ -669,8 +669,8 @@ namespace casa_sistemi_free.schedina {
 				d = new System.IO.DirectoryInfo(MainActivity.percorso_cartella_schedine);
 				// Pages are counted over every file in the folder, not only ".sc" files. For
 				// example, 23 files give diviso 2 and resto 3, which is three pages.
-				diviso = d.GetFiles().Length / 10;
-				resto = d.GetFiles().Length % 10;
+				diviso = d.GetFiles().Length / card.Length;
+				resto = d.GetFiles().Length % card.Length;
 				// With no files at all the list is emptied and the loop ends. inizio, fine and the
 				// page label are left as they were, and every card ends up hidden below.
 				if (diviso == 0 && resto == 0) {
@@ -680,28 +680,28 @@ namespace casa_sistemi_free.schedina {
 				}
 				// This is the page count rounded up: 23 files give 3 pages, while 20 files give
 				// exactly 2.
-				numero_massimo_salvataggi = diviso;
+				numero_pagine = diviso;
 				if (resto != 0) {
-					numero_massimo_salvataggi++;
+					numero_pagine++;
 				}
 				// The index points past the last page, for example after the only file on the last
 				// page was deleted. Stepping back goes through the property setter, and the next
 				// pass counts the files again.
-				if (numero_salvataggi >= numero_massimo_salvataggi) {
-					numero_salvataggi--;
+				if (pagina >= numero_pagine) {
+					pagina--;
 				} else {
 					// This case is the partial last page. With 23 files, page 2 covers indices 20
 					// to 23, so three slips are shown.
-					if (numero_salvataggi == diviso) {
-						inizio = numero_salvataggi * 10;
-						fine = numero_salvataggi * 10 + resto;
+					if (pagina == diviso) {
+						inizio = pagina * card.Length;
+						fine = pagina * card.Length + resto;
 					}
 					// This case is a full page of ten. With 23 files, page 1 covers indices 10 to
 					// 20. When resto is 0, the index can never equal diviso here, because the
 					// check above has already stepped it back.
-					if (numero_salvataggi < diviso) {
-						inizio = numero_salvataggi * 10;
-						fine = numero_salvataggi * 10 + 10;
+					if (pagina < diviso) {
+						inizio = pagina * card.Length;
+						fine = pagina * card.Length + card.Length;
 					}
 					break;
 				}
@@ -710,7 +710,7 @@ namespace casa_sistemi_free.schedina {
 			}
 			if (!vuoto) {
 				// The label is one-based, so internal page 0 shows as "1 di 3".
-				salvataggi_di.Text = (numero_salvataggi + 1).ToString() + " di " + numero_massimo_salvataggi.ToString();
+				salvataggi_di.Text = (pagina + 1).ToString() + " di " + numero_pagine.ToString();
 				salvataggi = new List<Class_lista_salvataggi_schedina>();
 				// The index range is applied to a new GetFiles result. It relies on that call
 				// returning the files in the same order as the calls used for counting. The order
@@ -754,7 +754,7 @@ namespace casa_sistemi_free.schedina {
 		/// The setter keeps the index at 0 or above. The reload then applies the upper limit.
 		/// </summary>
 		private void Indietro_Click(object sender, EventArgs e) {
-			numero_salvataggi--;
+			pagina--;
 			carica_salvataggi();
 			GC.Collect();
 		}
@@ -764,7 +764,7 @@ namespace casa_sistemi_free.schedina {
 		/// repeated taps on the last page keep the same page.
 		/// </summary>
 		private void Avanti_Click(object sender, EventArgs e) {
-			numero_salvataggi++;
+			pagina++;
 			carica_salvataggi();
 			GC.Collect();
 		}
