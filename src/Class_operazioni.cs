@@ -144,7 +144,7 @@ namespace casa_sistemi_free
             MainActivity.SISTEMA_GLOBALE.percorso = "";
             // The mode is set before starting, so Activity_sistemi opens as a new system and not
             // as a loaded one.
-            Activity_sistemi.Tipo_apert = Activity_sistemi.tipo_apertura.inizio;
+            Activity_sistemi.Tipo_apertura = Activity_sistemi.tipo_apertura.inizio;
             act.StartActivity(typeof(Activity_sistemi));
             act.Finish();
 
@@ -434,7 +434,7 @@ namespace casa_sistemi_free
                 strut = controllo.controlla_vincita(MainActivity.SISTEMA_GLOBALE.lista_combinazioni);
             }
             #endregion
-            Activity_sistemi.Tipo_apert = Activity_sistemi.tipo_apertura.carica;
+            Activity_sistemi.Tipo_apertura = Activity_sistemi.tipo_apertura.carica;
 
             #region progress dialog
             ProgressDialog progressDialog = ProgressDialog.Show(act, "Caricamento", "Caricamento Sistema", true);

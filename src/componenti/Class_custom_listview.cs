@@ -19,7 +19,7 @@ namespace casa_sistemi_free.componenti
         /// refresh.
         /// </summary>
         public List<lista_semplice> myitems;
-        Context mcontest;
+        Context mcontext;
         public override lista_semplice this[int position]
         {
             get 
@@ -31,7 +31,7 @@ namespace casa_sistemi_free.componenti
         public Class_custom_listview(Context con, List<lista_semplice> arc):base()
         {
             myitems = arc;
-            mcontest = con;
+            mcontext = con;
         }
 
         public override int Count
@@ -50,7 +50,7 @@ namespace casa_sistemi_free.componenti
             // Recycled rows are reused, and only the text is reset for the new position.
             if (row == null)
             {
-                row = LayoutInflater.From(mcontest).Inflate(Resource.Layout.custom_listview, null, false);
+                row = LayoutInflater.From(mcontext).Inflate(Resource.Layout.custom_listview, null, false);
             }
 
             TextView txtName = row.FindViewById<TextView>(Resource.Id.txt_simple);

@@ -13,7 +13,7 @@ namespace casa_sistemi_free.componenti
     class Class_custom_listview_salvataggi : BaseAdapter<Class_lista_salvataggi>
     {
         public List<Class_lista_salvataggi> myitems;
-        Context mcontest;
+        Context mcontext;
         public override Class_lista_salvataggi this[int position]
         {
             get
@@ -26,7 +26,7 @@ namespace casa_sistemi_free.componenti
             : base()
         {
             myitems = arc;
-            mcontest = con;
+            mcontext = con;
         }
 
         public override int Count
@@ -44,7 +44,7 @@ namespace casa_sistemi_free.componenti
             View row = convertView;
             if (row == null)
             {
-                row = LayoutInflater.From(mcontest).Inflate(Resource.Layout.custom_listview_salvataggi, null, false);
+                row = LayoutInflater.From(mcontext).Inflate(Resource.Layout.custom_listview_salvataggi, null, false);
             }
 
             Class_lista_salvataggi l = myitems[position];

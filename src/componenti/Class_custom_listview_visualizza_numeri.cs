@@ -14,7 +14,7 @@ namespace casa_sistemi_free.componenti
     {
 
         public List<lista_visualizza_numeri> myitems;
-        Context mcontest;
+        Context mcontext;
         public override lista_visualizza_numeri this[int position]
         {
             get
@@ -27,7 +27,7 @@ namespace casa_sistemi_free.componenti
             : base()
         {
             myitems = arc;
-            mcontest = con;
+            mcontext = con;
         }
 
         public override int Count
@@ -45,7 +45,7 @@ namespace casa_sistemi_free.componenti
             View row = convertView;
             if (row == null)
             {
-                row = LayoutInflater.From(mcontest).Inflate(Resource.Layout.custom_listview_visualizza_schedine, null, false);
+                row = LayoutInflater.From(mcontext).Inflate(Resource.Layout.custom_listview_visualizza_schedine, null, false);
             }
 
             TextView schedina = row.FindViewById<TextView>(Resource.Id.textView_schedina_numero);

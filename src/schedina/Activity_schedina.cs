@@ -31,7 +31,7 @@ namespace casa_sistemi_free.schedina
     {
         DrawerLayout mDrawerLayout;
         AdView _bannerad1;
-        LinearLayout pubblicit;
+        LinearLayout contenitore_pubblicita;
         /// <summary>
         /// The banner is built and added before the pager and drawer are set up. The publi
         /// container must exist in the layout, or AddView fails.
@@ -46,12 +46,12 @@ namespace casa_sistemi_free.schedina
             ab.SetHomeAsUpIndicator(Resource.Mipmap.ic_menu);
             ab.SetDisplayHomeAsUpEnabled(true);
             mDrawerLayout = FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
-            pubblicit = FindViewById<LinearLayout>(Resource.Id.publi);
+            contenitore_pubblicita = FindViewById<LinearLayout>(Resource.Id.publi);
 
             //crea l'annuncio nella barra
             _bannerad1 = AdWrapper_banner.ConstructStandardBanner(this, AdSize.SmartBanner, MainActivity.Banner);
             AdWrapper_banner.CustomBuild(_bannerad1);
-            pubblicit.AddView(_bannerad1);
+            contenitore_pubblicita.AddView(_bannerad1);
 
 
             //annuncio finito crea il resto della pagina

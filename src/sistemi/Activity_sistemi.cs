@@ -29,7 +29,7 @@ namespace casa_sistemi_free.sistemi
     public class Activity_sistemi : AppCompatActivity
     {
         DrawerLayout mDrawerLayout;
-        LinearLayout pubblicit;
+        LinearLayout contenitore_pubblicita;
         Android.Gms.Ads.AdView _bannerad1;
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace casa_sistemi_free.sistemi
         /// Set by the caller before starting this activity. inizio means Back returns to
         /// Activity_principale.
         /// </summary>
-        public static tipo_apertura Tipo_apert;
+        public static tipo_apertura Tipo_apertura;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -59,12 +59,12 @@ namespace casa_sistemi_free.sistemi
             ab.SetHomeAsUpIndicator(Resource.Drawable.ic_menu);
             ab.SetDisplayHomeAsUpEnabled(true);
             mDrawerLayout = FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
-            pubblicit = FindViewById<LinearLayout>(Resource.Id.pubblicità2);
+            contenitore_pubblicita = FindViewById<LinearLayout>(Resource.Id.pubblicità2);
             // The banner is created in code and added to the placeholder layout, and it is paused,
             // resumed and destroyed together with the activity.
             _bannerad1 = casa_sistemi_free.pubblicita.AdWrapper_banner.ConstructStandardBanner(this, Android.Gms.Ads.AdSize.SmartBanner, MainActivity.Banner);
             casa_sistemi_free.pubblicita.AdWrapper_banner.CustomBuild(_bannerad1);
-            pubblicit.AddView(_bannerad1);
+            contenitore_pubblicita.AddView(_bannerad1);
 
 
             NavigationView navigationView = FindViewById<NavigationView>(Resource.Id.nav_view);
@@ -102,7 +102,7 @@ namespace casa_sistemi_free.sistemi
         public override void OnBackPressed()
         {
             base.OnBackPressed();
-            if (Tipo_apert == tipo_apertura.inizio)
+            if (Tipo_apertura == tipo_apertura.inizio)
             {
                 StartActivity(typeof(Activity_principale));
             }

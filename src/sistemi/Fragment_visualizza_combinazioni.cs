@@ -19,7 +19,7 @@ namespace casa_sistemi_free.sistemi
         View view;
         static RecyclerView lista;
         RecyclerView.LayoutManager layoutManager;
-        static Android.Content.Context cont;
+        static Android.Content.Context contesto;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -40,11 +40,11 @@ namespace casa_sistemi_free.sistemi
             if (Activity_sistemi.combinazioni_vincite && MainActivity.SISTEMA_GLOBALE.lista_combinazioni.Count != 0)
             {
 
-                Class_controllo_vincite con_vinceti = new Class_controllo_vincite();
+                Class_controllo_vincite controllo = new Class_controllo_vincite();
                 // Rows pair lista_combinazioni[x] with esito.lista_det[x] by index.
                 // controlla_vincita must return one detail for each combination, in the same
                 // order.
-                esito = con_vinceti.controlla_vincita(MainActivity.SISTEMA_GLOBALE.lista_combinazioni);
+                esito = controllo.controlla_vincita(MainActivity.SISTEMA_GLOBALE.lista_combinazioni);
 
             }
 
@@ -77,14 +77,14 @@ namespace casa_sistemi_free.sistemi
 
             // The context is kept in a static field for the toast in carica_remoto, so it stays
             // referenced after the view is gone.
-            cont = Context;
+            contesto = Context;
 
             return view;
         }
 
         /// <summary>
         /// Static refresh used after the system changes remotely. It does nothing visible until
-        /// OnCreateView has run once and set lista and cont.
+        /// OnCreateView has run once and set lista and contesto.
         /// </summary>
         public static void carica_remoto()
         {
@@ -95,8 +95,8 @@ namespace casa_sistemi_free.sistemi
             if (Activity_sistemi.combinazioni_vincite && MainActivity.SISTEMA_GLOBALE.lista_combinazioni.Count != 0)
             {
 
-                Class_controllo_vincite con_vinceti = new Class_controllo_vincite();
-                esito = con_vinceti.controlla_vincita(MainActivity.SISTEMA_GLOBALE.lista_combinazioni);
+                Class_controllo_vincite controllo = new Class_controllo_vincite();
+                esito = controllo.controlla_vincita(MainActivity.SISTEMA_GLOBALE.lista_combinazioni);
 
             }
 
@@ -126,7 +126,7 @@ namespace casa_sistemi_free.sistemi
 
                 lista.SetAdapter(mAdapter);
 
-                Android.Widget.Toast.MakeText(cont, cont.GetString(Resource.String.schedina_remoto), Android.Widget.ToastLength.Long).Show();
+                Android.Widget.Toast.MakeText(contesto, contesto.GetString(Resource.String.schedina_remoto), Android.Widget.ToastLength.Long).Show();
             }
 
         }
