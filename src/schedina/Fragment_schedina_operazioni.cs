@@ -179,8 +179,7 @@ namespace casa_sistemi_free.schedina
             if (rad_an.Checked)
             {
                 Class_test eseguo_test = new Class_test();
-                struttura_test risultato = new struttura_test();
-                risultato = eseguo_test.esegui_test_schedina(MainActivity.SCHEDINA_GLOBALE.numeri,anno, ref controllo_data);
+                struttura_test risultato = eseguo_test.esegui_test_schedina(MainActivity.SCHEDINA_GLOBALE.numeri,anno, ref controllo_data);
                 if (!controllo_data)
                 {
                     return;
@@ -195,8 +194,7 @@ namespace casa_sistemi_free.schedina
             if (rad_an_me.Checked)
             {
                 Class_test eseguo_test = new Class_test();
-                struttura_test risultato = new struttura_test();
-                risultato = eseguo_test.esegui_test_schedina(MainActivity.SCHEDINA_GLOBALE.numeri, anno, mese, ref controllo_data);
+                struttura_test risultato = eseguo_test.esegui_test_schedina(MainActivity.SCHEDINA_GLOBALE.numeri, anno, mese, ref controllo_data);
                 if (!controllo_data)
                 {
                     return;
@@ -209,8 +207,7 @@ namespace casa_sistemi_free.schedina
             if (rad_an_me_gi.Checked)
             {
                 Class_test eseguo_test = new Class_test();
-                struttura_test risultato = new struttura_test();
-                risultato = eseguo_test.esegui_test_schedina(MainActivity.SCHEDINA_GLOBALE.numeri, anno, mese,giorno, ref controllo_data);
+                struttura_test risultato = eseguo_test.esegui_test_schedina(MainActivity.SCHEDINA_GLOBALE.numeri, anno, mese,giorno, ref controllo_data);
                 if (!controllo_data)
                 {
                     return;
@@ -340,8 +337,7 @@ namespace casa_sistemi_free.schedina
                 
             // The result is shown either way; after a failed write the list and percorso stay as
             // they were.
-            Class_operazioni ritorno_errore_testo = new Class_operazioni();
-            ritorno_errore_testo.ritorna_errore_testo_salva(esito, Context);
+            salva_file.ritorna_errore_testo_salva(esito, Context);
             if (esito != 0)
             {
                 return;

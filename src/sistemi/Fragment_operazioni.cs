@@ -71,8 +71,8 @@ namespace casa_sistemi_free.sistemi
             lista_anno.Add(new lista_semplice() { testo = "2015" });
             lista_anno.Add(new lista_semplice() { testo = "2014" });
          
-            Class_custom_listview custo_spin_anno = new Class_custom_listview(Context, lista_anno);
-            spin_anno.Adapter = custo_spin_anno;
+            Class_custom_listview adapter_anno = new Class_custom_listview(Context, lista_anno);
+            spin_anno.Adapter = adapter_anno;
 
             spin_mese = view.FindViewById<Spinner>(Resource.Id.spin_mese);
             lista_mese = new List<lista_semplice>();
@@ -89,8 +89,8 @@ namespace casa_sistemi_free.sistemi
             lista_mese.Add(new lista_semplice() { testo = "novembre" });
             lista_mese.Add(new lista_semplice() { testo = "dicembre" });
 
-            Class_custom_listview custo_spin_mese = new Class_custom_listview(Context, lista_mese);
-            spin_mese.Adapter = custo_spin_mese;
+            Class_custom_listview adapter_mese = new Class_custom_listview(Context, lista_mese);
+            spin_mese.Adapter = adapter_mese;
 
             //seleziono alla partenza anno 2018 e mese gennaio
             anno = "2018";
@@ -162,8 +162,7 @@ namespace casa_sistemi_free.sistemi
             if (rad_an.Checked)
             {
                 Class_test ct = new Class_test();
-                struttura_test t = new struttura_test();
-                t = ct.esegui_test(MainActivity.SISTEMA_GLOBALE.lista_combinazioni, anno, ref risultato);
+                struttura_test t = ct.esegui_test(MainActivity.SISTEMA_GLOBALE.lista_combinazioni, anno, ref risultato);
                 
                 //caso di errore scrivendo nel metodo
                 if (!risultato)
@@ -184,8 +183,7 @@ namespace casa_sistemi_free.sistemi
             {
 
                 Class_test ct = new Class_test();
-                struttura_test t = new struttura_test();
-                t = ct.esegui_test(MainActivity.SISTEMA_GLOBALE.lista_combinazioni, anno, mese, ref risultato);
+                struttura_test t = ct.esegui_test(MainActivity.SISTEMA_GLOBALE.lista_combinazioni, anno, mese, ref risultato);
                 //caso di errore scrivendo nel metodo
                 if (!risultato)
                 {
@@ -200,8 +198,7 @@ namespace casa_sistemi_free.sistemi
             if (rad_an_me_gi.Checked)
             {
                 Class_test ct = new Class_test();
-                struttura_test t = new struttura_test();
-                t = ct.esegui_test(MainActivity.SISTEMA_GLOBALE.lista_combinazioni, anno,mese, giorno, ref risultato);
+                struttura_test t = ct.esegui_test(MainActivity.SISTEMA_GLOBALE.lista_combinazioni, anno,mese, giorno, ref risultato);
                 //caso di errore scrivendo nel metodo
                 if (!risultato)
                 {
@@ -259,8 +256,8 @@ namespace casa_sistemi_free.sistemi
             {
                 lista_giorno.Add(new lista_semplice() { testo = array[x] });
             }
-            Class_custom_listview custo_spin_giorno = new Class_custom_listview(Context, lista_giorno);
-            spin_giorno.Adapter = custo_spin_giorno;
+            Class_custom_listview adapter_giorno = new Class_custom_listview(Context, lista_giorno);
+            spin_giorno.Adapter = adapter_giorno;
 
 
        
@@ -283,8 +280,8 @@ namespace casa_sistemi_free.sistemi
             {
                 lista_giorno.Add(new lista_semplice() { testo = array[x] });
             }
-            Class_custom_listview custo_spin_giorno = new Class_custom_listview(Context, lista_giorno);
-            spin_giorno.Adapter = custo_spin_giorno;
+            Class_custom_listview adapter_giorno = new Class_custom_listview(Context, lista_giorno);
+            spin_giorno.Adapter = adapter_giorno;
 
  
         }
@@ -325,8 +322,8 @@ namespace casa_sistemi_free.sistemi
                 return;
             }
 
-            // The empty check comes before controllo_testo_salvataggio, which calls ToCharArray on
-            // the text.
+            // The empty check comes before controllo_testo_salvataggio, which reads each character
+            // of the text.
             if (edit_salva.Text == string.Empty || edit_salva.Text == null)
             {
                 Toast.MakeText(Context, GetString(Resource.String.f_schedina_nom6), ToastLength.Long).Show();
@@ -375,8 +372,7 @@ namespace casa_sistemi_free.sistemi
         /// </summary>
         public bool controllo_testo_salvataggio(string tes)
         {
-            char[] tes_car = tes.ToCharArray();
-            foreach (var c in tes_car) {
+            foreach (var c in tes) {
 
                 switch (c) {
                     case ';':
