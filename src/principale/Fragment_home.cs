@@ -512,8 +512,8 @@ namespace casa_sistemi_free.principale
         string random_1_numero(int[] gruppo)
         {
 
-            int b = RandomNumber(0, gruppo.Length);
-            return Convert.ToString(gruppo[b]);
+            int numero_scelto = RandomNumber(0, gruppo.Length);
+            return Convert.ToString(gruppo[numero_scelto]);
         }
         private int RandomNumber(int min, int max)
         {

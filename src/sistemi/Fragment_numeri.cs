@@ -184,7 +184,7 @@ namespace casa_sistemi_free.sistemi
             //costo per calcolare meno combinazioni
             text_costo = view.FindViewById<Android.Widget.TextView>(Resource.Id.textView28);
             seek_costo = view.FindViewById<Android.Widget.SeekBar>(Resource.Id.seekBar2);
-            seek_costo.ProgressChanged += new System.EventHandler<Android.Widget.SeekBar.ProgressChangedEventArgs>(this.seek_costo_pro);
+            seek_costo.ProgressChanged += seek_costo_pro;
 
             // Moving from 1 back to 0 forces a ProgressChanged event, so the label shows 1
             // straight away.

@@ -330,8 +330,8 @@ namespace casa_sistemi_free.sistemi
                 return;
             }
 
-            bool riscontrato_carattere_speciale = controllo_testo_salvataggio(edit_salva.Text);
-            if (riscontrato_carattere_speciale == false)
+            bool nome_valido = controllo_testo_salvataggio(edit_salva.Text);
+            if (nome_valido == false)
             {
                 Toast.MakeText(view.Context, "Il nome salvataggio contiene caratteri speciali", ToastLength.Short).Show();
                 return;
